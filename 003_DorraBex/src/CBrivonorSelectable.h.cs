@@ -1,0 +1,155 @@
+public partial class CBrivonorSelectableUnitsMessage : CBrivonorMessage {
+    /// <summary>
+    /// Each list is a 12-byte native block of three 32-bit words. Its Tmp twin holds the same block
+    /// and is the one DeleteLists frees, so the two must stay on the same block.
+    /// </summary>
+    private unsafe std.di* m_iPenProbeList;
+    private unsafe std.di* m_iPenProbeListTmp;
+    private unsafe std.bq* m_iWiFiList;
+    private unsafe std.bq* m_iWiFiListTmp;
+    private unsafe std.dj* m_sProductTypeList;
+    private unsafe std.dj* m_sProductTypeListTmp;
+    private unsafe std.bq* m_iFlexiblePenList;
+    private unsafe std.bq* m_iFlexiblePenListTmp;
+    private unsafe std.bq* m_iUnitTypeList;
+    private unsafe std.bq* m_iUnitTypeListTmp;
+    public unsafe CBrivonorSelectableUnitsMessage(CBrivonorMessage.JobId jobId) : base(CBrivonorMessage.Type.SelectableUnits) {
+        CreateLists();
+        setJobId(jobId);
+    }
+    public unsafe CBrivonorSelectableUnitsMessage() : base(CBrivonorMessage.Type.SelectableUnits) {
+        CreateLists();
+        setJobId(CBrivonorMessage.JobId.MGR_SELECTABLE_PROBEPENS);
+    }
+    /// <summary>
+    /// All three words start at zero, so every count reads zero until the list is filled. A null
+    /// allocation is returned as null.
+    /// </summary>
+    private static unsafe int* NewEmptyVector() {
+        int* vector = (int*)Module1.@new(12u);
+        if (vector != null) {
+            vector[0] = 0;
+            vector[1] = 0;
+            vector[2] = 0;
+        }
+        return vector;
+    }
+    /// <summary>
+    /// The count is the byte distance from word 0 to word 1 divided by the element size. A 36-byte
+    /// span of 12-byte entries gives 3.
+    /// </summary>
+    private static unsafe int VectorCount(void* vector, int elementSize) {
+        int* fields = (int*)vector;
+        return (fields[1] - fields[0]) / elementSize;
+    }
+    /// <summary>
+    /// Word 1 is moved back to word 0, so the count becomes zero while the storage is kept.
+    /// </summary>
+    private static unsafe void ClearVector(void* vector) {
+        int* fields = (int*)vector;
+        fields[1] = fields[0];
+    }
+    private static unsafe sbyte* GetStringData(void* str) {
+        int* fields = (int*)str;
+        // If word 5 (byte 20) is 16 or more, the text lives behind the pointer in word 0. Below
+        // that, the text sits inline at the start of the object.
+        if ((uint)fields[5] >= 16u) {
+            return (sbyte*)fields[0];
+        }
+        return (sbyte*)str;
+    }
+    private unsafe void CreateLists() {
+        m_iPenProbeList = m_iPenProbeListTmp = (std.di*)NewEmptyVector();
+        m_iWiFiList = m_iWiFiListTmp = (std.bq*)NewEmptyVector();
+        m_sProductTypeList = m_sProductTypeListTmp = (std.dj*)NewEmptyVector();
+        m_iFlexiblePenList = m_iFlexiblePenListTmp = (std.bq*)NewEmptyVector();
+        m_iUnitTypeList = m_iUnitTypeListTmp = (std.bq*)NewEmptyVector();
+    }
+    private unsafe void DeleteLists() {
+        if (m_iPenProbeListTmp != null) {
+            Module1.zc(m_iPenProbeListTmp);
+            Module1.delete(m_iPenProbeListTmp, 12u);
+        }
+        if (m_iWiFiListTmp != null) {
+            Module1.sc(m_iWiFiListTmp);
+            Module1.delete(m_iWiFiListTmp, 12u);
+        }
+        if (m_sProductTypeListTmp != null) {
+            Module1.zb(m_sProductTypeListTmp);
+            Module1.delete(m_sProductTypeListTmp, 12u);
+        }
+        if (m_iFlexiblePenListTmp != null) {
+            Module1.sc(m_iFlexiblePenListTmp);
+            Module1.delete(m_iFlexiblePenListTmp, 12u);
+        }
+        if (m_iUnitTypeListTmp != null) {
+            Module1.sc(m_iUnitTypeListTmp);
+            Module1.delete(m_iUnitTypeListTmp, 12u);
+        }
+    }
+    public unsafe sbyte* GetSelectableUnits() {
+        return GetStringData(GetMessageString());
+    }
+    public unsafe int GetNumPens() {
+        return VectorCount(m_iPenProbeList, 12);
+    }
+    public unsafe int GetNumUnits() {
+        return VectorCount(m_iPenProbeList, 12);
+    }
+    public unsafe sbyte* GetProductTypeStr(int iPenIndex) {
+        // Product type entries are 24 bytes apart, so index 2 starts 48 bytes in. Any index
+        // outside the list gives null.
+        if (iPenIndex >= 0 && iPenIndex < VectorCount(m_sProductTypeList, 24)) {
+            byte* first = (byte*)((int*)m_sProductTypeList)[0];
+            return GetStringData(first + iPenIndex * 24);
+        }
+        return null;
+    }
+    public int GetUnit(int iUnit) {
+        return GetPen(iUnit);
+    }
+    public unsafe void Begin(CBrivonorMessage.JobId jobId) {
+        setJobId(jobId);
+        // Each pen-probe entry is itself a 12-byte list, and it is emptied in place before the
+        // outer list goes to yz. The message is stored even when the list was already empty.
+        if (VectorCount(m_iPenProbeList, 12) != 0) {
+            for (int n = 0; n < VectorCount(m_iPenProbeList, 12); n++) {
+                byte* first = (byte*)((int*)m_iPenProbeList)[0];
+                ClearVector(first + n * 12);
+            }
+            Module1.yz(m_iPenProbeList);
+        }
+        storeMessage();
+    }
+    public static bool CanHandle(CBrivonorMessage.JobId jobId) {
+        switch (jobId) {
+        case CBrivonorMessage.JobId.MGR_SELECTABLE_LEDUNITS:
+        case CBrivonorMessage.JobId.MGR_SELECTABLE_BARS:
+        case CBrivonorMessage.JobId.MGR_SELECTABLE_PENS:
+        case CBrivonorMessage.JobId.MGR_SELECTABLE_AHPPENS:
+        case CBrivonorMessage.JobId.MGR_SELECTABLE_TIPS:
+        case CBrivonorMessage.JobId.MGR_SELECTABLE_PROBEPENS:
+        case CBrivonorMessage.JobId.MGR_SELECTABLE_PEN_COLS:
+        case CBrivonorMessage.JobId.MGR_SELECTABLE_LEDBOXES:
+        case CBrivonorMessage.JobId.MGR_SELECTABLE_CALIBPLATES:
+        case CBrivonorMessage.JobId.MGR_SELECTABLE_LEDS:
+            return true;
+        }
+        return false;
+    }
+    /// <summary>
+    /// Native lists are freed only on explicit disposal. The base class is disposed in finally even
+    /// if freeing throws.
+    /// </summary>
+    protected override void Dispose(bool disposing) {
+        if (disposing) {
+            try {
+                DeleteLists();
+            } finally {
+                base.Dispose(true);
+            }
+        } else {
+            base.Dispose(false);
+        }
+    }
+}
