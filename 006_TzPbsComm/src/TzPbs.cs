@@ -51,7 +51,7 @@ namespace TzPbsComm
                 return null;
             }
 
-            string jsonValue = JsonConvert.SerializeObject(value);
+            string jsonValue = JsonConvert.SerializeObject(value, new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.Auto });
             MemoryStream res = new MemoryStream();
 
             var writer = new StreamWriter(res);
@@ -65,7 +65,7 @@ namespace TzPbsComm
         public static T DeserializeJson<T>(MemoryStream stream)
         {
             stream.Position = 0;
-            JsonSerializer serializer = new JsonSerializer();
+            JsonSerializer serializer = new JsonSerializer { TypeNameHandling = TypeNameHandling.Auto };
             using (StreamReader sr = new StreamReader(stream))
             using (JsonTextReader reader = new JsonTextReader(sr))
             {
@@ -90,7 +90,7 @@ namespace TzPbsComm
                 byte[] buffer = null;
 
                 double bufferCount = Math.Ceiling((double)body.Length/ (double)TzPbsCommSettings.BufferSize);
-                string protocolHeader = "Content-length: " + body.Length.ToString() + "\r\nMessage: " + message.Name + "\r\nVersion: " + message.Version.ToString() + "\r\n";
+                string protocolHeader = "Content-length: " + body.Length.ToString() + "\r\nMessage: " + message.Name + "\r\nVersion: " + message.Version.ToString() + "\r\nType: " + (type == "xml" ? type : "json") + "\r\n";
                 buffer = new byte[TzPbsCommSettings.BufferSize];
                 Array.Copy(Encoding.ASCII.GetBytes(protocolHeader), buffer, Encoding.ASCII.GetBytes(protocolHeader).Length);
                 try
@@ -138,7 +138,7 @@ namespace TzPbsComm
                 b = new byte[TzPbsCommSettings.BufferSize];
 
                 bool dataAvailable = ns.DataAvailable;
-                int readed = ns.Read(b, 0, b.Length);
+                int readed = ns.Read(b, 0, Math.Min(b.Length, contentLength));
                 if (readed <= 0)
                 {
                     break;
@@ -179,7 +179,7 @@ namespace TzPbsComm
                     version = Convert.ToInt32(header["Version"]);
                     if (header.ContainsKey("Type"))
                     {
-                        type = header["Type"];
+                        type = header["Type"].Trim();
                     }
                 }
 
