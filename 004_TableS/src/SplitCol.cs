@@ -9,11 +9,18 @@ namespace TableS
 	/// </summary>
 	internal class SplitCol
 	{
-		/// <summary>
-		/// Nothing in this class assigns these fields, so they keep their default values.
-		/// </summary>
 		private Rectangle prRect;
 		private int prNCol;
+
+		/// <summary> The splitter reaches a few pixels to both sides of the column's right edge. </summary>
+		/// <param name="p">the top of the column's right edge</param>
+		/// <param name="height">the height of the splitter</param>
+		/// <param name="nCol">the column the splitter resizes</param>
+		internal SplitCol(Point p, int height, int nCol)
+		{
+			prRect = new Rectangle(p.X - 3, p.Y, 7, height);
+			prNCol = nCol;
+		}
 
 		internal Rectangle Rect
 		{

@@ -26,7 +26,7 @@ namespace TableS
         private float prTranslateX;
         private float prTranslateY;
         // SplitCols contains a List of Rectangle, which are splitter between Table columns
-        private ArrayList SplitCols;
+        private ArrayList SplitCols = new ArrayList();
         private int LastMouseX;
         private int LastMouseY;
         private bool MoveSplitCol;
@@ -587,6 +587,30 @@ namespace TableS
                 SelectionChanged(this, e);
         }
 
+
+        internal void SetTableCtrl(TableCtrl tc)
+        {
+            TC = tc;
+        }
+
+        internal void SetItems(TableItems items)
+        {
+            prItems = items;
+        }
+
+        // sets Dim to the bounds of the items; the parts right of the row headers get AddSpaceRight,
+        // the parts below the column headers AddSpaceBottom and 2 pixels for the lower lines
+        internal void SetDim()
+        {
+            Rectangle dim = Rectangle.Empty;
+            foreach (TableItem it in Items)
+                dim = dim.IsEmpty ? it.Rect : Rectangle.Union(dim, it.Rect);
+            if (!IsRowHeader)
+                dim.Width += AddSpaceRight;
+            if (!IsColHeader)
+                dim.Height += AddSpaceBottom + 2;
+            prDim = dim;
+        }
 
         internal void SetTranslateValues(float TranslateX, float TranslateY)
         {
