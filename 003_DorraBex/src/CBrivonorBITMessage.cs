@@ -167,11 +167,11 @@ public class CBrivonorBITMessage : CBrivonorMessage {
   void Cleanup() {
     unsafe {
       void *p1 = m_rgiStat;
-      Module1.brivonor_c_free(p1);
+      Native.DeleteArray(p1);
     }
     unsafe {
       void *p2 = m_rgdVal;
-      Module1.brivonor_c_free(p2);
+      Native.DeleteArray(p2);
     }
   }
 
@@ -511,9 +511,9 @@ public class CBrivonorBITMessage : CBrivonorMessage {
   protected void Init() {
     unsafe {
       // Sizes match the slot counts: 22 ints of 4 bytes and 7 doubles of 8 bytes.
-      void *p1 = Module1.brivonor_c_aalloc(4 * 22);
+      void *p1 = Native.New(4 * 22);
       m_rgiStat = (int*)p1;
-      void *p2 = Module1.brivonor_c_aalloc(8 * 7);
+      void *p2 = Native.New(8 * 7);
       m_rgdVal = (double*)p2;
       m_iStat = 0;
       // Unit address 0 makes IsUnitLegal false if the message is later marked filled without this

@@ -114,14 +114,14 @@ public partial class CBrivonorImageMessage : CBrivonorMessage
     /// </summary>
     private static unsafe std.bq* CreateIntVector()
     {
-        std.bq* vector = (std.bq*)Module1.@new(12);
+        std.bq* vector = (std.bq*)Native.New(12);
         ZeroVector(vector);
         return vector;
     }
 
     private static unsafe std.cn* CreateOffsetVector()
     {
-        std.cn* vector = (std.cn*)Module1.@new(12);
+        std.cn* vector = (std.cn*)Native.New(12);
         ZeroVector(vector);
         return vector;
     }
@@ -154,8 +154,8 @@ public partial class CBrivonorImageMessage : CBrivonorMessage
     {
         if (vector != null)
         {
-            Module1.sc(vector);
-            Module1.delete(vector, 12);
+            Native.DestroyIntVector(vector);
+            Native.Delete(vector, 12);
         }
     }
 
@@ -163,8 +163,8 @@ public partial class CBrivonorImageMessage : CBrivonorMessage
     {
         if (vector != null)
         {
-            Module1.ul(vector);
-            Module1.delete(vector, 12);
+            Native.DestroyVector(vector);
+            Native.Delete(vector, 12);
         }
     }
 
@@ -177,7 +177,7 @@ public partial class CBrivonorImageMessage : CBrivonorMessage
         byte* buffer = m_ByteBuf;
         if (buffer != null)
         {
-            Module1.agq(buffer);
+            Native.DeleteArray(buffer);
         }
         m_ByteBuf = null;
         m_iByteBufSize = 0L;

@@ -16,7 +16,7 @@ public partial class CBrivonorSelectActiveUnitsMessage : CBrivonorMessage {
         setJobId(CBrivonorMessage.JobId.MGR_ACTIVE_UNITS);
     }
     private static unsafe int* NewEmptyVector() {
-        int* vector = (int*)Module1.@new(12u);
+        int* vector = (int*)Native.New(12u);
         if (vector != null) {
             vector[0] = 0;
             vector[1] = 0;
@@ -38,16 +38,16 @@ public partial class CBrivonorSelectActiveUnitsMessage : CBrivonorMessage {
     /// </summary>
     private unsafe void DeleteLists() {
         if (m_iUnitIds != null) {
-            Module1.sc(m_iUnitIds);
-            Module1.delete(m_iUnitIds, 12u);
+            Native.DestroyIntVector(m_iUnitIds);
+            Native.Delete(m_iUnitIds, 12u);
         }
         if (m_iProbeIds != null) {
-            Module1.sc(m_iProbeIds);
-            Module1.delete(m_iProbeIds, 12u);
+            Native.DestroyIntVector(m_iProbeIds);
+            Native.Delete(m_iProbeIds, 12u);
         }
         if (m_iRefUnitId != null) {
-            Module1.sc(m_iRefUnitId);
-            Module1.delete(m_iRefUnitId, 12u);
+            Native.DestroyIntVector(m_iRefUnitId);
+            Native.Delete(m_iRefUnitId, 12u);
         }
     }
     public void AppendUnit(int unitId) {
@@ -80,9 +80,9 @@ public partial class CBrivonorSelectActiveUnitsMessage : CBrivonorMessage {
     /// </summary>
     public unsafe void Set(CBrivonorSelectActiveUnitsMessage rhs) {
         if ((object)this != (object)rhs) {
-            Module1.tc(m_iUnitIds, rhs.m_iUnitIds);
-            Module1.tc(m_iProbeIds, rhs.m_iProbeIds);
-            Module1.tc(m_iRefUnitId, rhs.m_iRefUnitId);
+            Native.AssignIntVector(m_iUnitIds, rhs.m_iUnitIds);
+            Native.AssignIntVector(m_iProbeIds, rhs.m_iProbeIds);
+            Native.AssignIntVector(m_iRefUnitId, rhs.m_iRefUnitId);
         }
     }
     /// <summary>

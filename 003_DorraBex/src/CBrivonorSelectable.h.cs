@@ -26,7 +26,7 @@ public partial class CBrivonorSelectableUnitsMessage : CBrivonorMessage {
     /// allocation is returned as null.
     /// </summary>
     private static unsafe int* NewEmptyVector() {
-        int* vector = (int*)Module1.@new(12u);
+        int* vector = (int*)Native.New(12u);
         if (vector != null) {
             vector[0] = 0;
             vector[1] = 0;
@@ -67,24 +67,24 @@ public partial class CBrivonorSelectableUnitsMessage : CBrivonorMessage {
     }
     private unsafe void DeleteLists() {
         if (m_iPenProbeListTmp != null) {
-            Module1.zc(m_iPenProbeListTmp);
-            Module1.delete(m_iPenProbeListTmp, 12u);
+            Native.DestroyVectorOfVectors(m_iPenProbeListTmp);
+            Native.Delete(m_iPenProbeListTmp, 12u);
         }
         if (m_iWiFiListTmp != null) {
-            Module1.sc(m_iWiFiListTmp);
-            Module1.delete(m_iWiFiListTmp, 12u);
+            Native.DestroyIntVector(m_iWiFiListTmp);
+            Native.Delete(m_iWiFiListTmp, 12u);
         }
         if (m_sProductTypeListTmp != null) {
-            Module1.zb(m_sProductTypeListTmp);
-            Module1.delete(m_sProductTypeListTmp, 12u);
+            Native.DestroyStringVector(m_sProductTypeListTmp);
+            Native.Delete(m_sProductTypeListTmp, 12u);
         }
         if (m_iFlexiblePenListTmp != null) {
-            Module1.sc(m_iFlexiblePenListTmp);
-            Module1.delete(m_iFlexiblePenListTmp, 12u);
+            Native.DestroyIntVector(m_iFlexiblePenListTmp);
+            Native.Delete(m_iFlexiblePenListTmp, 12u);
         }
         if (m_iUnitTypeListTmp != null) {
-            Module1.sc(m_iUnitTypeListTmp);
-            Module1.delete(m_iUnitTypeListTmp, 12u);
+            Native.DestroyIntVector(m_iUnitTypeListTmp);
+            Native.Delete(m_iUnitTypeListTmp, 12u);
         }
     }
     public unsafe sbyte* GetSelectableUnits() {
@@ -117,7 +117,7 @@ public partial class CBrivonorSelectableUnitsMessage : CBrivonorMessage {
                 byte* first = (byte*)((int*)m_iPenProbeList)[0];
                 ClearVector(first + n * 12);
             }
-            Module1.yz(m_iPenProbeList);
+            Native.ClearVectorOfVectors(m_iPenProbeList);
         }
         storeMessage();
     }

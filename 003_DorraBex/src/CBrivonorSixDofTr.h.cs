@@ -44,7 +44,7 @@ public partial class CBrivonorSixDofTrMessage : CBrivonorMessage {
         m_dTz = Tz;
         ClearVector(m_CameraIds);
         ClearVector(m_iExposureTimes);
-        Module1.yh(m_Orientations);
+        Native.ClearVector(m_Orientations);
         m_Mode = 0;
         setJobId(CBrivonorMessage.JobId.OPCM_LED_SIXDOFTR);
         storeMessage();
@@ -57,11 +57,11 @@ public partial class CBrivonorSixDofTrMessage : CBrivonorMessage {
         CreateLists();
         ClearVector(m_CameraIds);
         ClearVector(m_iExposureTimes);
-        Module1.yh(m_Orientations);
+        Native.ClearVector(m_Orientations);
         InitVariables();
     }
     private static unsafe int* NewEmptyVector() {
-        int* vector = (int*)Module1.@new(12u);
+        int* vector = (int*)Native.New(12u);
         if (vector != null) {
             vector[0] = 0;
             vector[1] = 0;
@@ -91,16 +91,16 @@ public partial class CBrivonorSixDofTrMessage : CBrivonorMessage {
     }
     private unsafe void DeleteLists() {
         if (m_CameraIdsTmp != null) {
-            Module1.sc(m_CameraIdsTmp);
-            Module1.delete(m_CameraIdsTmp, 12u);
+            Native.DestroyIntVector(m_CameraIdsTmp);
+            Native.Delete(m_CameraIdsTmp, 12u);
         }
         if (m_iExposureTimesTmp != null) {
-            Module1.sc(m_iExposureTimesTmp);
-            Module1.delete(m_iExposureTimesTmp, 12u);
+            Native.DestroyIntVector(m_iExposureTimesTmp);
+            Native.Delete(m_iExposureTimesTmp, 12u);
         }
         if (m_OrientationsTmp != null) {
-            Module1.yi(m_OrientationsTmp);
-            Module1.delete(m_OrientationsTmp, 12u);
+            Native.DestroyVector(m_OrientationsTmp);
+            Native.Delete(m_OrientationsTmp, 12u);
         }
     }
     public double GetR1() {
@@ -182,25 +182,25 @@ public partial class CBrivonorSixDofTrMessage : CBrivonorMessage {
         // The result is 0 both for a real zero and for another job id or an index outside 0 to
         // GetSize() - 1. Values are requested in millimetres.
         if (GetJobId() == CBrivonorMessage.JobId.OPCM_UNIT_SIXDOFTR && iIndex >= 0 && iIndex < GetSize()) {
-            return Module1.zx(OrientationAt(iIndex), Ma.CoordinateUnit.MILLIMETERS);
+            return OrientationAt(iIndex)->getX(Ma.CoordinateUnit.MILLIMETERS);
         }
         return 0d;
     }
     public unsafe double GetTipVecY(int iIndex) {
         if (GetJobId() == CBrivonorMessage.JobId.OPCM_UNIT_SIXDOFTR && iIndex >= 0 && iIndex < GetSize()) {
-            return Module1.zy(OrientationAt(iIndex), Ma.CoordinateUnit.MILLIMETERS);
+            return OrientationAt(iIndex)->getY(Ma.CoordinateUnit.MILLIMETERS);
         }
         return 0d;
     }
     public unsafe double GetTipVecZ(int iIndex) {
         if (GetJobId() == CBrivonorMessage.JobId.OPCM_UNIT_SIXDOFTR && iIndex >= 0 && iIndex < GetSize()) {
-            return Module1.zz(OrientationAt(iIndex), Ma.CoordinateUnit.MILLIMETERS);
+            return OrientationAt(iIndex)->getZ(Ma.CoordinateUnit.MILLIMETERS);
         }
         return 0d;
     }
     public unsafe double GetTipDiam(int iIndex) {
         if (GetJobId() == CBrivonorMessage.JobId.OPCM_UNIT_SIXDOFTR && iIndex >= 0 && iIndex < GetSize()) {
-            return Module1.aaa(OrientationAt(iIndex), Ma.CoordinateUnit.MILLIMETERS);
+            return OrientationAt(iIndex)->getDiameter(Ma.CoordinateUnit.MILLIMETERS);
         }
         return 0d;
     }
@@ -261,7 +261,7 @@ public partial class CBrivonorSixDofTrMessage : CBrivonorMessage {
     /// </summary>
     public unsafe void Begin(CBrivonorMessage.JobId uiJob) {
         setJobId(uiJob);
-        Module1.yh(m_Orientations);
+        Native.ClearVector(m_Orientations);
         ClearVector(m_CameraIds);
         ClearVector(m_iExposureTimes);
         m_Mode = 0;

@@ -94,23 +94,23 @@ public partial class CMnsLEDMessage : CMnsMessage
             // as first and last element pointers at byte offsets 0 and 4.
             if (m_dLedX != x)
             {
-                NativeRuntime.AssignDoubleRange(m_dLedX, *(int*)x, *(int*)((nint)x + 4));
+                Native.AssignDoubleRange(m_dLedX, *(int*)x, *(int*)((nint)x + 4));
             }
             if (m_dLedY != y)
             {
-                NativeRuntime.AssignDoubleRange(m_dLedY, *(int*)y, *(int*)((nint)y + 4));
+                Native.AssignDoubleRange(m_dLedY, *(int*)y, *(int*)((nint)y + 4));
             }
             if (m_dLedZ != z)
             {
-                NativeRuntime.AssignDoubleRange(m_dLedZ, *(int*)z, *(int*)((nint)z + 4));
+                Native.AssignDoubleRange(m_dLedZ, *(int*)z, *(int*)((nint)z + 4));
             }
             if (m_iId != ledId)
             {
-                NativeRuntime.AssignIntRange(m_iId, *(int*)ledId, *(int*)((nint)ledId + 4));
+                Native.AssignIntRange(m_iId, *(int*)ledId, *(int*)((nint)ledId + 4));
             }
             if (m_iUnitId != unitId)
             {
-                NativeRuntime.AssignIntRange(m_iUnitId, *(int*)unitId, *(int*)((nint)unitId + 4));
+                Native.AssignIntRange(m_iUnitId, *(int*)unitId, *(int*)((nint)unitId + 4));
             }
             // The job id is set before storeMessage so the stored message carries it.
             setJobId(CMnsMessage.JobId.OPCM_CALIB_UNIT);
@@ -153,10 +153,10 @@ public partial class CMnsLEDMessage : CMnsMessage
         try
         {
             Init();
-            NativeRuntime.CopyDoubleVector(m_dLedX, x);
-            NativeRuntime.CopyDoubleVector(m_dLedY, y);
-            NativeRuntime.CopyDoubleVector(m_dLedZ, z);
-            NativeRuntime.CopyIntVector(m_iId, ledId);
+            Native.AssignDoubleVector(m_dLedX, x);
+            Native.AssignDoubleVector(m_dLedY, y);
+            Native.AssignDoubleVector(m_dLedZ, z);
+            Native.AssignIntVector(m_iId, ledId);
             setJobId(CMnsMessage.JobId.OPCR_MULTILED);
             storeMessage();
             disposing_ = true;
@@ -290,7 +290,7 @@ public partial class CMnsLEDMessage : CMnsMessage
     /// </summary>
     private static unsafe void* NewEmptyVector()
     {
-        int* vector = (int*)NativeRuntime.@new(12u);
+        int* vector = (int*)Native.New(12u);
         if (vector != null)
         {
             vector[0] = 0;
@@ -308,43 +308,43 @@ public partial class CMnsLEDMessage : CMnsMessage
     {
         if (m_dLedXTmp != null)
         {
-            NativeRuntime.TidyDoubleVector(m_dLedXTmp);
-            NativeRuntime.delete(m_dLedXTmp, 12u);
+            Native.DestroyDoubleVector(m_dLedXTmp);
+            Native.Delete(m_dLedXTmp, 12u);
         }
         if (m_dLedYTmp != null)
         {
-            NativeRuntime.TidyDoubleVector(m_dLedYTmp);
-            NativeRuntime.delete(m_dLedYTmp, 12u);
+            Native.DestroyDoubleVector(m_dLedYTmp);
+            Native.Delete(m_dLedYTmp, 12u);
         }
         if (m_dLedZTmp != null)
         {
-            NativeRuntime.TidyDoubleVector(m_dLedZTmp);
-            NativeRuntime.delete(m_dLedZTmp, 12u);
+            Native.DestroyDoubleVector(m_dLedZTmp);
+            Native.Delete(m_dLedZTmp, 12u);
         }
         if (m_iCameraIdTmp != null)
         {
-            NativeRuntime.TidyIntVector(m_iCameraIdTmp);
-            NativeRuntime.delete(m_iCameraIdTmp, 12u);
+            Native.DestroyIntVector(m_iCameraIdTmp);
+            Native.Delete(m_iCameraIdTmp, 12u);
         }
         if (m_iExposureTmp != null)
         {
-            NativeRuntime.TidyIntVector(m_iExposureTmp);
-            NativeRuntime.delete(m_iExposureTmp, 12u);
+            Native.DestroyIntVector(m_iExposureTmp);
+            Native.Delete(m_iExposureTmp, 12u);
         }
         if (m_iIdTmp != null)
         {
-            NativeRuntime.TidyIntVector(m_iIdTmp);
-            NativeRuntime.delete(m_iIdTmp, 12u);
+            Native.DestroyIntVector(m_iIdTmp);
+            Native.Delete(m_iIdTmp, 12u);
         }
         if (m_iUnitIdTmp != null)
         {
-            NativeRuntime.TidyIntVector(m_iUnitIdTmp);
-            NativeRuntime.delete(m_iUnitIdTmp, 12u);
+            Native.DestroyIntVector(m_iUnitIdTmp);
+            Native.Delete(m_iUnitIdTmp, 12u);
         }
         if (m_LedUnitsTmp != null)
         {
-            NativeRuntime.TidyLedDataVector(m_LedUnitsTmp);
-            NativeRuntime.delete(m_LedUnitsTmp, 12u);
+            Native.DestroyVector(m_LedUnitsTmp);
+            Native.Delete(m_LedUnitsTmp, 12u);
         }
     }
 
@@ -529,7 +529,7 @@ public partial class CMnsLEDMessage : CMnsMessage
         (*(int*)((nint)m_iExposure + 4)) = (*(int*)m_iExposure);
         (*(int*)((nint)m_iCameraId + 4)) = (*(int*)m_iCameraId);
         (*(int*)((nint)m_iUnitId + 4)) = (*(int*)m_iUnitId);
-        NativeRuntime.ClearLedDataVector(m_LedUnits);
+        Native.ClearVector(m_LedUnits);
         m_lliTimeStamp = 0L;
         m_lliTimeStamp2 = 0L;
         m_iExposureTime = 0;

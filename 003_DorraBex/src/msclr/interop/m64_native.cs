@@ -495,7 +495,7 @@ public class CMnsCsObjectMessage : CMnsMessage
     /// The XML text is set directly with setMessage. This class has empty storeMessage and
     /// scanMessage, so the text is the whole message content.
     /// </summary>
-    public unsafe CMnsCsObjectMessage(std.WideString* xmlString) : base(CMnsMessage.Type.CsObject)
+    public unsafe CMnsCsObjectMessage(std.basic_string* xmlString) : base(CMnsMessage.Type.CsObject)
     {
         bool flag = false;
         try
@@ -548,7 +548,7 @@ public class CMnsCsObjectMessage : CMnsMessage
 
     public unsafe sbyte* GetXmlMaster()
     {
-        std.WideString* xml = this.GetMessageString();
+        std.basic_string* xml = this.GetMessageString();
         sbyte* result = (sbyte*)xml;
         // The wide string is read by its native layout: when the value at byte offset 20 is 16 or
         // more, the text lives in a separate heap buffer whose pointer is the first field.
@@ -985,7 +985,7 @@ namespace std
 {
     [StructLayout(LayoutKind.Sequential, Size = 12)]
     [NativeCppClass]
-    public struct DoubleVector
+    public partial struct DoubleVector
     {
     }
 }
