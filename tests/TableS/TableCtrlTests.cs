@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using TableS;
 using Xunit;
 
-namespace Tests.TableS
+namespace TableSTests
 {
 	/// <summary>
 	/// Drives a TableCtrl in a shown form as a user does: mouse and key events go to the control
