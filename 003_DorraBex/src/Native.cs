@@ -299,7 +299,8 @@ public static unsafe class Native
         data[length] = 0;
         if (data != s)
         {
-            *(int*)s = (int)data;
+            /* Written 8 bytes wide, so a pointer-wide read of +0 finds the address too. */
+            *(long*)s = (long)data;
         }
         *(int*)((byte*)s + 16) = length;
         *(int*)((byte*)s + 20) = length < 16 ? 15 : length;

@@ -24,24 +24,13 @@ namespace DorraBexTests
             return Assert.IsType<T>(received);
         }
 
-        private static void* IntVector(params int[] values)
+        private static void* Vector<T>(params T[] values) where T : unmanaged
         {
             void* vector = Native.NewVector();
-            foreach (int value in values)
+            foreach (T value in values)
             {
-                int v = value;
-                Native.PushBack(vector, &v, 4);
-            }
-            return vector;
-        }
-
-        private static void* DoubleVector(params double[] values)
-        {
-            void* vector = Native.NewVector();
-            foreach (double value in values)
-            {
-                double v = value;
-                Native.PushBack(vector, &v, 8);
+                T v = value;
+                Native.PushBack(vector, &v, sizeof(T));
             }
             return vector;
         }
@@ -107,11 +96,11 @@ namespace DorraBexTests
         [Fact]
         public void LedAndImageMeasMessagesRoundTrip()
         {
-            void* ids = IntVector(11, 12, 13);
-            void* units = IntVector(5, 5, 6);
-            void* x = DoubleVector(0.1 + 0.2, -1e-300, double.MaxValue);
-            void* y = DoubleVector(1, 2, 3);
-            void* z = DoubleVector(double.NaN, double.NegativeInfinity, 0);
+            void* ids = Vector(11, 12, 13);
+            void* units = Vector(5, 5, 6);
+            void* x = Vector(0.1 + 0.2, -1e-300, double.MaxValue);
+            void* y = Vector(1.0, 2.0, 3.0);
+            void* z = Vector(double.NaN, double.NegativeInfinity, 0);
             CMnsLEDMessage led = new CMnsLEDMessage((std.vector<int>*)ids, (std.vector<double>*)x, (std.vector<double>*)y, (std.vector<double>*)z, (std.vector<int>*)units);
             led.SetTimeStamp(long.MaxValue);
             led.SetTimeStamp2(-5L);
@@ -142,6 +131,39 @@ namespace DorraBexTests
                 Assert.Equal(3, received.GetNoLeds());
             }
             FreeVectors((IntPtr)ids, (IntPtr)units, (IntPtr)x, (IntPtr)y, (IntPtr)z);
+        }
+
+        [Fact]
+        public void MultiUnitLedMessageIsReadByUnitIndexAndId()
+        {
+            CMnsLedData unit = default(CMnsLedData);
+            unit.m_iUnitId = 7;
+            unit.m_dSigma = 0.25;
+            unit.m_iNumLeds = 2;
+            unit.m_dX[1] = 3.5;
+            unit.m_dZ[1] = -2.0;
+            unit.m_iLedId[1] = 44;
+            byte[] units = new byte[2 * sizeof(CMnsLedData)];
+            fixed (byte* p = units)
+            {
+                ((CMnsLedData*)p)[1] = unit;
+            }
+            // The master's text: mode, cameras, seven empty vectors, time stamps, exposure times,
+            // sigma, then the unit records.
+            byte[] text = Encoding.ASCII.GetBytes("-1;0;;;;;;;;0;0;0;0;0;" + Convert.ToBase64String(units) + ";");
+            fixed (byte* p = text)
+            {
+                using (CMnsLEDMessage message = Assert.IsType<CMnsLEDMessage>(CMnsMessage.CreateMnsMessage(CMnsMessage.JobId.MSG_MULTI_UNITS_LED_MEAS, p, text.Length)))
+                {
+                    Assert.Equal(2, message.GetNumUnits());
+                    Assert.Equal(3.5, message.GetLedX(1, 1));
+                    Assert.Equal(44, message.GetLedId(1, 1));
+                    Assert.Equal(-1, message.GetLedId(1, 2));
+                    Assert.Equal(0.25, message.GetSigmaFromUnitId(7));
+                    Assert.Equal(-2.0, message.GetLedZFromUnitId(7, 1));
+                    Assert.Equal(-1, message.GetNumLedsFromUnitId(8));
+                }
+            }
         }
 
         [Fact]
@@ -218,13 +240,13 @@ namespace DorraBexTests
         [Fact]
         public void DisposingMessagesFreesTheirNativeMemory()
         {
-            // Each message holds about 40 MB of native memory below 2 GB; without the frees the
-            // arena runs out long before the last one.
-            void* ids = IntVector();
-            void* x = DoubleVector();
+            // Each message holds about 110 MB of native memory (vector copies and their text) below
+            // 2 GB; without the frees the arena runs out before the last one.
+            void* ids = Native.NewVector();
+            void* x = Native.NewVector();
             Native.Resize(ids, 4 << 20);
             Native.Resize(x, 8 << 20);
-            for (int i = 0; i < 80; i++)
+            for (int i = 0; i < 25; i++)
             {
                 CMnsImageMeasMessage message = new CMnsImageMeasMessage((std.IntVector*)ids, (std.IntVector*)ids, (std.DoubleVector*)x, (std.DoubleVector*)x);
                 Assert.Equal(1 << 20, message.GetNoLeds());
