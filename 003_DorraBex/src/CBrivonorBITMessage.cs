@@ -2,7 +2,7 @@ using System;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 
-public class CBrivonorBITMessage : CBrivonorMessage {
+public partial class CBrivonorBITMessage : CBrivonorMessage {
 
   // Indicates whether the BIT message was filled.
   int m_iStat;

@@ -70,6 +70,21 @@ public class CBrivonorCameraIDMessage : CBrivonorMessage {
     storeMessage();
   }
   
+  protected override void storeMessage() {
+    BeginStore();
+    Store(m_iCamera);
+    Store(m_iCameraID);
+    EndStore();
+  }
+
+  protected override void scanMessage() {
+    if (!BeginScan()) {
+      return;
+    }
+    m_iCamera = ScanInt();
+    m_iCameraID = ScanInt();
+  }
+  
   // Destructor DORRABEX.
   [HandleProcessCorruptedStateExceptions]
   protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0) {

@@ -68,6 +68,22 @@ public partial class CBrivonorIndependentCameraExposeMessage : CBrivonorMessage
         return jobId == CBrivonorMessage.JobId.MGR_INDEPENDENT_CAMERA_EXPOSE;
     }
 
+    protected override void storeMessage()
+    {
+        BeginStore();
+        Store(m_bIndependentCameraExpose);
+        EndStore();
+    }
+
+    protected override void scanMessage()
+    {
+        if (!BeginScan())
+        {
+            return;
+        }
+        m_bIndependentCameraExpose = ScanBool();
+    }
+
     [HandleProcessCorruptedStateExceptions]
     protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
     {

@@ -100,6 +100,24 @@ public class CBrivonorMasterModeMessage : CBrivonorMessage
 		return jobId == CBrivonorMessage.JobId.OPCM_MASTER;
 	}
 
+	protected override void storeMessage()
+	{
+		BeginStore();
+		Store(m_iMasterMode);
+		Store(m_iMasterModeValue);
+		EndStore();
+	}
+
+	protected override void scanMessage()
+	{
+		if (!BeginScan())
+		{
+			return;
+		}
+		m_iMasterMode = ScanInt();
+		m_iMasterModeValue = ScanInt();
+	}
+
 	#endregion // CMNS2
 
 	#region CMNS5

@@ -87,6 +87,22 @@ public class CBrivonorNotificationBitsMessage : DorraBex.CBrivonorMessage
         return (jobId == JobId.MGR_NOTIFICATIONS);
     }
 
+    protected override void storeMessage()
+    {
+        BeginStore();
+        Store(m_uNotificationBits);
+        EndStore();
+    }
+
+    protected override void scanMessage()
+    {
+        if (!BeginScan())
+        {
+            return;
+        }
+        m_uNotificationBits = ScanUInt();
+    }
+
     [HandleProcessCorruptedStateExceptions]
     protected override void Dispose(bool disposing)
     {

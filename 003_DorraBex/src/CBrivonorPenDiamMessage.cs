@@ -64,6 +64,22 @@ public class CBrivonorPenDiamMessage : CBrivonorMessage
 		return jobId == CBrivonorMessage.JobId.OPCM_DIACHD;
 	}
 
+	protected override void storeMessage()
+	{
+		BeginStore();
+		Store(m_dPenDiam);
+		EndStore();
+	}
+
+	protected override void scanMessage()
+	{
+		if (!BeginScan())
+		{
+			return;
+		}
+		m_dPenDiam = ScanDouble();
+	}
+
 	#endregion // CMNS2
 
 	#region CMNS5

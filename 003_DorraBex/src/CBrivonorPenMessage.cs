@@ -7,7 +7,7 @@ using System.Runtime.InteropServices;
 /// Pen message holding a native vector of unit orientations plus tip speed, angular values,
 /// exposure times, sigma and a tag.
 /// </summary>
-public class CBrivonorPenMessage : CBrivonorMessage
+public partial class CBrivonorPenMessage : CBrivonorMessage
 {
     private unsafe std.OrientationVector* m_Orientations;
 	private unsafe std.OrientationVector* m_OrientationsTmp;

@@ -68,6 +68,22 @@ public class CBrivonorPenSelectMessage : CBrivonorMessage
 		return jobId == CBrivonorMessage.JobId.OPCM_PEN_SELECT;
 	}
 
+	protected override void storeMessage()
+	{
+		BeginStore();
+		Store(m_bSelectButton);
+		EndStore();
+	}
+
+	protected override void scanMessage()
+	{
+		if (!BeginScan())
+		{
+			return;
+		}
+		m_bSelectButton = ScanInt();
+	}
+
 	#endregion // CMNS2
 
 	#region CMNS5

@@ -61,6 +61,22 @@ public class CBrivonorRequestMessage : CBrivonorMessage
 		return m_RequestJobId;
 	}
 
+	protected override void storeMessage()
+	{
+		BeginStore();
+		Store((long)m_RequestJobId);
+		EndStore();
+	}
+
+	protected override void scanMessage()
+	{
+		if (!BeginScan())
+		{
+			return;
+		}
+		m_RequestJobId = (CBrivonorMessage.JobId)ScanInt();
+	}
+
 	#endregion // CMNS2
 
 	#region CMNS5

@@ -71,6 +71,22 @@ public class CBrivonorRightLeftHandedMessage : CBrivonorMessage
 		return jobId == CBrivonorMessage.JobId.MGR_RIGHTLEFT_HANDED_MODE;
 	}
 
+	protected override void storeMessage()
+	{
+		BeginStore();
+		Store(m_bIsRightHanded);
+		EndStore();
+	}
+
+	protected override void scanMessage()
+	{
+		if (!BeginScan())
+		{
+			return;
+		}
+		m_bIsRightHanded = ScanBool();
+	}
+
 	#endregion // CMNS2
 
 	#region CMNS5

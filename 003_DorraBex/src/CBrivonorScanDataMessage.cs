@@ -7,7 +7,7 @@ using System.Runtime.InteropServices;
 /// Scan message: points stored flat as x, y, z triples in a native double vector, plus scan state,
 /// resolution, beam id and a 3x3 rotation with translation.
 /// </summary>
-public class CBrivonorScanDataMessage : CBrivonorMessage
+public partial class CBrivonorScanDataMessage : CBrivonorMessage
 {
     private unsafe std.DoubleVector* m_Positions;
 	private unsafe std.DoubleVector* m_PositionsTmp;

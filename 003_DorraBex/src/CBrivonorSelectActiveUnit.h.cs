@@ -71,6 +71,21 @@ public class CBrivonorSelectActiveUnitMessage : CBrivonorMessage {
         }
         return false;
     }
+    protected override void storeMessage() {
+        BeginStore();
+        Store(m_iUnit);
+        Store(m_dTipDiameter);
+        Store((long)m_ProbeTipType);
+        EndStore();
+    }
+    protected override void scanMessage() {
+        if (!BeginScan()) {
+            return;
+        }
+        m_iUnit = ScanInt();
+        m_dTipDiameter = ScanDouble();
+        m_ProbeTipType = (DorraBex.ProbeTipType)ScanInt();
+    }
     protected override void Dispose(bool disposing) {
         base.Dispose(disposing);
     }

@@ -106,6 +106,21 @@ public partial class CBrivonorSelectActiveUnitsMessage : CBrivonorMessage {
         }
         return false;
     }
+    protected override unsafe void storeMessage() {
+        BeginStore();
+        StoreVector(m_iUnitIds);
+        StoreVector(m_iProbeIds);
+        StoreVector(m_iRefUnitId);
+        EndStore();
+    }
+    protected override unsafe void scanMessage() {
+        if (!BeginScan()) {
+            return;
+        }
+        ScanVector(m_iUnitIds);
+        ScanVector(m_iProbeIds);
+        ScanVector(m_iRefUnitId);
+    }
     protected override void Dispose(bool disposing) {
         if (disposing) {
             try {

@@ -138,6 +138,46 @@ public partial class CBrivonorSelectableUnitsMessage : CBrivonorMessage {
         return false;
     }
     /// <summary>
+    /// Each pen's probe list and each product type follow their count. Scanning refills the lists
+    /// in place, so each Tmp twin stays on its block.
+    /// </summary>
+    protected override unsafe void storeMessage() {
+        BeginStore();
+        Store(VectorCount(m_iPenProbeList, 12));
+        for (int n = 0; n < VectorCount(m_iPenProbeList, 12); n++) {
+            StoreVector((byte*)((int*)m_iPenProbeList)[0] + n * 12);
+        }
+        StoreVector(m_iWiFiList);
+        Store(VectorCount(m_sProductTypeList, 24));
+        for (int n = 0; n < VectorCount(m_sProductTypeList, 24); n++) {
+            Store(Native.MarshalAsString((byte*)((int*)m_sProductTypeList)[0] + n * 24));
+        }
+        StoreVector(m_iFlexiblePenList);
+        StoreVector(m_iUnitTypeList);
+        EndStore();
+    }
+    protected override unsafe void scanMessage() {
+        if (!BeginScan()) {
+            return;
+        }
+        Native.ClearVectorOfVectors(m_iPenProbeList);
+        for (int n = ScanInt(); n > 0; n--) {
+            Native.Resize(m_iPenProbeList, (VectorCount(m_iPenProbeList, 12) + 1) * 12);
+            ScanVector((byte*)((int*)m_iPenProbeList)[1] - 12);
+        }
+        ScanVector(m_iWiFiList);
+        Native.DestroyStringVector(m_sProductTypeList);
+        for (int n = ScanInt(); n > 0; n--) {
+            Native.Resize(m_sProductTypeList, (VectorCount(m_sProductTypeList, 24) + 1) * 24);
+            byte[] text = System.Text.Encoding.UTF8.GetBytes(ScanString());
+            fixed (byte* p = text) {
+                Native.AssignString((byte*)((int*)m_sProductTypeList)[1] - 24, p, text.Length);
+            }
+        }
+        ScanVector(m_iFlexiblePenList);
+        ScanVector(m_iUnitTypeList);
+    }
+    /// <summary>
     /// Native lists are freed only on explicit disposal. The base class is disposed in finally even
     /// if freeing throws.
     /// </summary>

@@ -71,6 +71,22 @@ public class CBrivonorSignalLedMessage : CBrivonorMessage
 		return jobId == CBrivonorMessage.JobId.MGR_SIGNAL_LED;
 	}
 
+	protected override void storeMessage()
+	{
+		BeginStore();
+		Store(m_iSignalLed);
+		EndStore();
+	}
+
+	protected override void scanMessage()
+	{
+		if (!BeginScan())
+		{
+			return;
+		}
+		m_iSignalLed = ScanInt();
+	}
+
 	#endregion // CMNS2
 
 	#region CMNS5

@@ -119,6 +119,22 @@ public class CBrivonorStartTimeMessage : DorraBex.CBrivonorMessage
         return (jobId == JobId.OPCM_START_TIME || jobId == JobId.OPCM_START_TIME_TXT);
     }
 
+    protected override void storeMessage()
+    {
+        BeginStore();
+        Store(m_lliTime);
+        EndStore();
+    }
+
+    protected override void scanMessage()
+    {
+        if (!BeginScan())
+        {
+            return;
+        }
+        m_lliTime = ScanLong();
+    }
+
     [HandleProcessCorruptedStateExceptions]
     protected override void Dispose(bool disposing)
     {

@@ -107,6 +107,22 @@ public class CBrivonorTrackingModeMessage : DorraBex.CBrivonorMessage
         return (jobId == JobId.MGR_TRACKING_MODE);
     }
 
+    protected override void storeMessage()
+    {
+        BeginStore();
+        Store(m_bTrackingMode);
+        EndStore();
+    }
+
+    protected override void scanMessage()
+    {
+        if (!BeginScan())
+        {
+            return;
+        }
+        m_bTrackingMode = ScanBool();
+    }
+
     [HandleProcessCorruptedStateExceptions]
     protected override void Dispose(bool disposing)
     {

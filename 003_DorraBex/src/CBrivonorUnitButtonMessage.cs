@@ -87,6 +87,24 @@ public class CBrivonorUnitButtonMessage : DorraBex.CBrivonorMessage
         return (jobId == JobId.OPCM_UNITBUTTON);
     }
 
+    protected override void storeMessage()
+    {
+        BeginStore();
+        Store(m_iUnitButton);
+        Store(m_iUnitIdentifier);
+        EndStore();
+    }
+
+    protected override void scanMessage()
+    {
+        if (!BeginScan())
+        {
+            return;
+        }
+        m_iUnitButton = ScanInt();
+        m_iUnitIdentifier = ScanInt();
+    }
+
     [HandleProcessCorruptedStateExceptions]
     protected override void Dispose(bool disposing)
     {

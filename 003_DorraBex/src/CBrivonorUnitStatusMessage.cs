@@ -4,7 +4,7 @@ using System.Runtime.ExceptionServices;
 /// <summary>
 /// Carries one entry per unit in parallel vectors indexed by unit position.
 /// </summary>
-public class CBrivonorUnitStatusMessage : DorraBex.CBrivonorMessage
+public partial class CBrivonorUnitStatusMessage : DorraBex.CBrivonorMessage
 {
     private std.vectorDouble m_dBatteryVoltageStatus;
     private std.vectorDouble m_dBatteryVoltageStatusTmp;
