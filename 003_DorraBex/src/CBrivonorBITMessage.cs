@@ -319,7 +319,7 @@ public partial class CBrivonorBITMessage : CBrivonorMessage {
           if (eShockPort1 != EunitStatus.BRIVONOR_BLACK) {
             eShockPort2 = m_iShockWatchPort2;
             if (eShockPort2 != EunitStatus.BRIVONOR_BLACK) {
-              return eShockPort1 == EunitStatus.BRIVONOR_OK && eShockPort2 == EunitStatus.BRIVONOR_OK;
+              return eShockPort1 != EunitStatus.BRIVONOR_OK || eShockPort2 != EunitStatus.BRIVONOR_OK;
             }
           }
           return true;
@@ -498,9 +498,7 @@ public partial class CBrivonorBITMessage : CBrivonorMessage {
   }
 
   public EunitStatus GetShockWatchPort(int ipt) {
-    // Port 1 returns the second stored port and any other value the first, the reverse of
-    // GetCameraPortStatus.
-    if (ipt == 1) {
+    if (ipt != 1) {
       return m_iShockWatchPort2;
     } else {
       return m_iShockWatchPort1;

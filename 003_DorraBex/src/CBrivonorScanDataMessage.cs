@@ -111,8 +111,6 @@ public partial class CBrivonorScanDataMessage : CBrivonorMessage
 	unsafe
 	public void SetScanData(int n, double* x, double* y, double* z)
 	{
-		// Init resizes to n*3 first, then push_back appends, so the first 3n slots stay zero and
-		// the points follow them.
 		Init(n);
 		if (0<n)
 		{
@@ -392,14 +390,10 @@ public partial class CBrivonorScanDataMessage : CBrivonorMessage
 		return false;
 	}
 
-	/// <summary>
-	/// n * 3 is cast to uint, so a negative n would become a very large size.
-	/// </summary>
 	unsafe
 	void Init(int n)
 	{
 	    m_Positions->clear();
-	    m_Positions->resize((uint)(n * 3));
 	}
 
 	/// <summary>

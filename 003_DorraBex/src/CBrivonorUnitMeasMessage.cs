@@ -270,7 +270,7 @@ public partial class CBrivonorUnitMeasMessage : DorraBex.CBrivonorMessage
         m_dZ.setEnd(m_dZ.begin());
         m_iUnitId.setEnd(m_iUnitId.begin());
         m_iMasterUnit.setEnd(m_iMasterUnit.begin());
-        // The intensity vector is not emptied here, so its old entries stay after a reset.
+        m_iIntensity.setEnd(m_iIntensity.begin());
         m_iCameraId.setEnd(m_iCameraId.begin());
     }
 

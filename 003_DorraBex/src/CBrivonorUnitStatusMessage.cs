@@ -116,6 +116,7 @@ public partial class CBrivonorUnitStatusMessage : DorraBex.CBrivonorMessage
     //**************************************************************
     public void UpdateMessage()
     {
+        storeMessage();
     }
 
     //**************************************************************
