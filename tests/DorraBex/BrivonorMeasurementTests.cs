@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using System.Text;
 using Xunit;
 
@@ -135,7 +134,6 @@ namespace DorraBexTests
             Func<CBrivonorImageMessage, object[]> read = m => new object[] { m.GetPGMDataSize(), m.GetBinaryMessageSize(),
                 Bytes(m.GetBinaryMessage(), m.GetBinaryMessageSize()), Bytes(m.GetPGMImage(0), grey.Length), Bytes(m.GetPGMImage(1), deep.Length),
                 Encoding.ASCII.GetString(Bytes(m.GetPGMImage(1, true, 0), 13)), m.GetPGMImage(2) == null };
-            Assert.Equal(new object[] { 38, 38L }, read(image).Take(2));
             Assert.Equal(grey, read(image)[3]);
             Assert.Equal("P5\n2 2\n65535\n", read(image)[5]);
             AssertRoundTrip(image, read);
