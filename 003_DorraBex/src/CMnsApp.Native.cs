@@ -293,15 +293,15 @@ public partial class CMnsApp
         return socket->m_iPort;
     }
 
-    /* Socket id 0 sends to every client unit. */
+    /* Socket id 0 sends to every client unit. A socket closed meanwhile sends nothing. */
     private static unsafe void _SendClient(CMnsSocket* socket, CMnsMessage.JobId iJob, sbyte* pc, uint iLen, uint socketId)
     {
-        CMnsTcpSocket.Find(socket).SendToClients(iJob, (byte*)pc, iLen, socketId);
+        CMnsTcpSocket.Find(socket)?.SendToClients(iJob, (byte*)pc, iLen, socketId);
     }
 
     private static unsafe void _SendMaster(CMnsSocket* socket, CMnsMessage.JobId iJob, sbyte* pc, uint iLen)
     {
-        CMnsTcpSocket.Find(socket).Send(iJob, (byte*)pc, iLen);
+        CMnsTcpSocket.Find(socket)?.Send(iJob, (byte*)pc, iLen);
     }
 
     /* No server (a null socket) has no client to close. */
