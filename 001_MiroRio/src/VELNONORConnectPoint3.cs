@@ -18,7 +18,6 @@ namespace MiroRio
     /// The events interface the class declares for its source interface. The class declares no
     /// events, so there is nothing to attach here.
     /// </summary>
-    [ComVisible(false)]
     public interface _IFAROConnectPointEvents3_Event
     {
     }

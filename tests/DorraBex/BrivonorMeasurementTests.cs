@@ -7,28 +7,14 @@ namespace DorraBexTests
     public unsafe class BrivonorMeasurementTests
     {
         /// <summary>
-        /// Receives a message as CMnsApp hands it on: its job id and its text up to the first zero
-        /// byte, through CreateMnsMessage.
-        /// </summary>
-        private static T Receive<T>(CMnsMessage sent) where T : CMnsMessage
-        {
-            byte[] text = Encoding.UTF8.GetBytes(Native.MarshalAsString(sent.GetMessageString()).Split('\0')[0]);
-            fixed (byte* p = text)
-            {
-                return Assert.IsType<T>(CMnsMessage.CreateMnsMessage(sent.GetJobId(), p, text.Length));
-            }
-        }
-
-        /// <summary>
         /// Sends the message, reads the same getters on it and on the received copy, and disposes
         /// both.
         /// </summary>
         private static void AssertRoundTrip<T>(T sent, Func<T, object[]> read) where T : CMnsMessage
         {
             using (sent)
-            using (T received = Receive<T>(sent))
+            using (T received = MessageWire.Receive<T>(sent))
             {
-                Assert.Equal(sent.GetJobId(), received.GetJobId());
                 Assert.Equal(read(sent), read(received));
             }
         }

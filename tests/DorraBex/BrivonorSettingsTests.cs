@@ -14,18 +14,11 @@ namespace DorraBexTests
         /// </summary>
         private static void Receive<T>(CMnsMessage sent, Action<T> check) where T : CMnsMessage
         {
-            byte* text = Native.StringData(sent.GetMessageString());
-            int length = 0;
-            while (text[length] != 0)
+            using (sent)
+            using (T received = MessageWire.Receive<T>(sent))
             {
-                length++;
+                check(received);
             }
-            using (CMnsMessage received = CMnsMessage.CreateMnsMessage(sent.GetJobId(), text, length))
-            {
-                Assert.Equal(sent.GetJobId(), received.GetJobId());
-                check(Assert.IsType<T>(received));
-            }
-            sent.Dispose();
         }
 
         private static int[] Ints(void* vector)

@@ -12,16 +12,10 @@ namespace DorraBexTests
         /// </summary>
         private static T Receive<T>(CMnsMessage sent) where T : CMnsMessage
         {
-            byte* text = Native.StringData(sent.GetMessageString());
-            int length = 0;
-            while (text[length] != 0)
+            using (sent)
             {
-                length++;
+                return MessageWire.Receive<T>(sent);
             }
-            CMnsMessage received = CMnsMessage.CreateMnsMessage(sent.GetJobId(), text, length);
-            Assert.Equal(sent.GetJobId(), received.GetJobId());
-            sent.Dispose();
-            return Assert.IsType<T>(received);
         }
 
         private static void* Vector<T>(params T[] values) where T : unmanaged
