@@ -32,6 +32,8 @@ public partial class CMnsApp
     /* The master's address for the apps created from now on; this machine by default. */
     private static string m_sMasterHostName = "127.0.0.1";
     private static int m_iMasterPort = 20400;
+    /* The master program that auto-start runs; none by default. */
+    private static string m_sMasterProgram;
 
     /* Timer ids and their timers, as SetTimer(NULL, 0, ...) hands them out. */
     private static readonly Dictionary<uint, Timer> m_Timers = new Dictionary<uint, Timer>();
@@ -52,6 +54,7 @@ public partial class CMnsApp
         m_pConnectionInstanceApp = this;
         m_hostName = NewCString(m_sMasterHostName);
         m_port = m_iMasterPort;
+        if (m_sMasterProgram != null) m_sMasterPath = NewCString(m_sMasterProgram);
         m_uElapse = 1000;
         m_pClientSocket = CMnsTcpSocket.Create(m_DelegateCH, m_DelegatePM, null).m_pBlock;
         lock (m_ConnectionLock)
@@ -67,6 +70,15 @@ public partial class CMnsApp
     {
         m_sMasterHostName = hostName;
         m_iMasterPort = port;
+    }
+
+    /// <summary>
+    /// Sets the master program that the apps created afterwards start when auto-start is on and
+    /// the master does not answer; null starts none.
+    /// </summary>
+    public static void SetMasterPath(string path)
+    {
+        m_sMasterProgram = path;
     }
 
     /// <summary>
@@ -129,19 +141,40 @@ public partial class CMnsApp
         CloseMnsApp();
         Native.DeleteArray(m_hostName);
         m_hostName = null;
+        Native.DeleteArray(m_sMasterPath);
+        m_sMasterPath = null;
         Interlocked.CompareExchange(ref m_pConnectionInstanceApp, null, this);
     }
 
     /// <summary>
     /// One attempt to connect the client socket to the master; the status it ends in goes to
-    /// ConnectionHandler. Runs under m_ConnectionLock.
+    /// ConnectionHandler. A failed attempt with auto-start on starts the master, once. Runs under
+    /// m_ConnectionLock.
     /// </summary>
     private unsafe void ConnectMaster()
     {
         CMnsTcpSocket client = CMnsTcpSocket.Find(m_pClientSocket);
         if (client == null || client.IsConnected()) return;
         bool bOk = client.Connect(new string(m_hostName), m_port);
+        if (!bOk && m_bAutoStartMaster && m_sMasterPath != null && m_iMasterPid == 0) StartMaster();
         m_DelegateCH((int)m_pClientSocket->m_iId, bOk ? ConnectionStatus.Ok : ConnectionStatus.Error);
+    }
+
+    /// <summary>
+    /// Runs the master program with the master's port as its argument and keeps its process id. A
+    /// program that cannot be run leaves the id 0, so the next failed attempt tries again.
+    /// </summary>
+    private unsafe void StartMaster()
+    {
+        ProcessStartInfo info = new ProcessStartInfo(new string(m_sMasterPath), m_port.ToString(CultureInfo.InvariantCulture));
+        info.UseShellExecute = false;
+        try
+        {
+            using (Process master = Process.Start(info)) m_iMasterPid = (uint)master.Id;
+        }
+        catch (Exception)
+        {
+        }
     }
 
     /// <summary>

@@ -8,6 +8,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
+using System.Threading;
 
 namespace Stubs
 {
@@ -20,7 +21,8 @@ namespace Stubs
             using (MasterStub master = new MasterStub(args.Length > 0 ? int.Parse(args[0]) : 20400))
             {
                 Console.WriteLine("Master stand-in on 127.0.0.1:" + master.GetSocketPort() + ", Enter stops it");
-                Console.ReadLine();
+                /* With no console input it serves until it is stopped. */
+                if (Console.ReadLine() == null) Thread.Sleep(Timeout.Infinite);
             }
         }
 

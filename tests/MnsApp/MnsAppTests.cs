@@ -1,4 +1,6 @@
 using System;
+using System.Diagnostics;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using Stubs;
@@ -23,6 +25,7 @@ namespace MnsAppTests
         public void Dispose()
         {
             CMnsApp.SetMasterAddress("127.0.0.1", 20400);
+            CMnsApp.SetMasterPath(null);
         }
 
         private static void Send(CMnsApp app, CMnsMessage.JobId job, string text)
@@ -117,6 +120,28 @@ namespace MnsAppTests
                     Assert.Equal(1, Count(app.m_Statuses, ConnectionStatus.Ok));
                     app.AutoConnect(true);
                     WaitUntil(() => Count(app.m_Statuses, ConnectionStatus.Ok) == 2);
+                }
+            }
+        }
+
+        [Fact]
+        public void AutoStartStartsTheMasterProgramWhenNoneAnswers()
+        {
+            CMnsApp.SetMasterPath(typeof(MasterStub).Assembly.Location);
+            using (MnsTestApp app = new MnsTestApp())
+            {
+                app.SetAutoConnectTimer(50);
+                app.AutoStartMaster(true);
+                app.AutoConnect(true);
+                FieldInfo pid = typeof(CMnsApp).GetField("m_iMasterPid", BindingFlags.NonPublic | BindingFlags.Instance);
+                try
+                {
+                    WaitUntil(() => Count(app.m_Statuses, ConnectionStatus.Ok) == 1);
+                }
+                finally
+                {
+                    uint iPid = (uint)pid.GetValue(app);
+                    if (iPid != 0) Process.GetProcessById((int)iPid).Kill();
                 }
             }
         }
