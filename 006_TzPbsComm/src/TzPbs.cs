@@ -28,7 +28,10 @@ namespace TzPbsComm
             settings.OmitXmlDeclaration = false;
             MemoryStream res = new MemoryStream();
 
-            serializer.Serialize(res, value);
+            using (XmlWriter writer = XmlWriter.Create(res, settings))
+            {
+                serializer.Serialize(writer, value);
+            }
 
             res.Position = 0;
             return res;
@@ -75,6 +78,7 @@ namespace TzPbsComm
 
         public static void Send<T>(TcpClient client, TzPbsMessage message, String type, Action<Exception> onSerializationError = null, Action<Exception> onSendError = null)
         {
+            bool sending = false;
             try
             {
                 MemoryStream body = null;
@@ -95,6 +99,7 @@ namespace TzPbsComm
                 Array.Copy(Encoding.ASCII.GetBytes(protocolHeader), buffer, Encoding.ASCII.GetBytes(protocolHeader).Length);
                 try
                 {
+                    sending = true;
                     client.GetStream().Write(buffer, 0, buffer.Length);
                     b = new byte[body.Length];
                     body.Read(b, 0, (int)body.Length);
@@ -114,7 +119,7 @@ namespace TzPbsComm
                 }
                 
             }
-            catch (Exception e)
+            catch (Exception e) when (!sending)
             {
                 if (onSerializationError != null)
                 {
@@ -163,7 +168,11 @@ namespace TzPbsComm
                 {
                     byte[] buffer = null;
                     buffer = new byte[TzPbsCommSettings.BufferSize];
-                    ns.Read(buffer, 0, buffer.Length);
+                    int readed = 0, n;
+                    while (readed < buffer.Length && (n = ns.Read(buffer, readed, buffer.Length - readed)) > 0)
+                    {
+                        readed += n;
+                    }
                     string[] lines = Encoding.ASCII.GetString(buffer).Split(new string[] { "\r\n" }, StringSplitOptions.None);
                     Dictionary<string, string> header = new Dictionary<string, string>();
                     foreach (string line in lines)

@@ -5,6 +5,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
+using System.Threading;
 using System.Xml.Serialization;
 using PRIDALIN.PipeFAB.Library.CadCon.TTXML;
 using Stubs;
@@ -120,6 +121,23 @@ public class TzPbsTests
             WriteHeader(sender, "Content-length: " + body.Length + "\r\nVersion: 1\r\nType: xml\r\n", body);
             Assert.True(TubeMachineServer.WaitForData(receiver, () => false));
             Assert.Throws<KeyNotFoundException>(() => TzPbs.ReadHeader(receiver.GetStream(), out int length, out string command, out int version, out string type));
+        });
+    }
+
+    [Fact]
+    public void HeaderArrivingInTwoSegmentsIsReadWhole()
+    {
+        Connected((sender, receiver) =>
+        {
+            byte[] body = TzPbs.SerializeXML(new RequestReadTubeFile { FilePath = "a.xml", RequestID = "q" }).ToArray();
+            string header = "Content-length: " + body.Length + "\r\nMessage: RequestReadTubeFile\r\nVersion: 1\r\n";
+            byte[] buffer = new byte[TzPbsCommSettings.BufferSize];
+            Encoding.ASCII.GetBytes(header, 0, header.Length, buffer, 0);
+            sender.GetStream().Write(buffer, 0, 20);
+            Thread rest = new Thread(() => { Thread.Sleep(200); sender.GetStream().Write(buffer, 20, buffer.Length - 20); sender.GetStream().Write(body, 0, body.Length); });
+            rest.Start();
+            Assert.Equal("a.xml", ((RequestReadTubeFile)Receive(receiver, typeof(RequestReadTubeFile), "xml")).FilePath);
+            rest.Join();
         });
     }
 
