@@ -336,6 +336,7 @@ public partial class CBrivonorPenMessage : CBrivonorMessage
 		}
 	    else
 	    {
+			FreeOrientations();
 			base.Dispose(false);
 	    }
 	}

@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.CompilerServices;
 using System.Text;
 using Xunit;
 
@@ -37,6 +38,7 @@ namespace DorraBexTests
             meas.AddLed(11, 1, 5, 0, 200, 10.5, 20.25, 0.1 + 0.2, -1.0, 1e-300);
             meas.AddLed(12, 2, 6, 1, 180, -3.0, 4.0, 5.0, 6.0, 7.0);
             meas.UpdateMessage();
+            Assert.Equal(2, meas.GetNoLeds());
             AssertRoundTrip(meas, m => new object[] { m.GetNoLeds(), m.GetExpoId(), m.GetLedId(1), m.GetCameraId(1), m.GetUnitId(1), m.GetMasterUnit(1),
                 m.GetLedIntensity(1), m.GetImageX(0), m.GetImageY(0), m.GetX(0), m.GetY(0), m.GetZ(0), m.GetZ(1) });
 
@@ -93,6 +95,7 @@ namespace DorraBexTests
             status.AddUnit(1, 3.7, 3.3, 0.5, true, false, true, 5, false, 1.5, 1, 2, 3);
             status.AddUnit(0, 3.9, 3.4, 0.75, false, true, false, 6, true, 2.5, -1, 0.1 + 0.2, 1e5);
             status.UpdateMessage();
+            Assert.Equal(2, status.GetNoUnits());
             AssertRoundTrip(status, m => new object[] { m.GetNoUnits(), m.GetUnitId(1), m.GetBatteryVoltageStatus(1), m.GetBatteryVoltage(1), m.GetMinBatteryVoltage(1),
                 m.GetLedPower(1), m.IsConnected(0), m.IsActive(1), m.IsLedsOn(0), m.IsRequested(1), m.GetMps(1), m.GetMpsPosition(1) });
 
@@ -163,6 +166,25 @@ namespace DorraBexTests
                     Assert.Equal(1, scan.GetN());
                 }
             }
+        }
+
+        [Fact]
+        public void FinalizingPenMessagesFreesTheirOrientations()
+        {
+            // Each pen holds 64 MB of orientations (a 128 MB block) below 2 GB; without the free on
+            // finalizing the arena runs out before the last one.
+            for (int i = 0; i < 20; i++)
+            {
+                NewPenWithOrientations(64 << 20);
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void NewPenWithOrientations(int size)
+        {
+            Native.Resize(new CBrivonorPenMessage().GetUnitOrientations(), size);
         }
 
         [Fact]

@@ -770,7 +770,7 @@ public partial class CMnsImageMeasMessage : CMnsMessage
     public unsafe CMnsImageMeasMessage(std.IntVector* ledId, std.IntVector* expoId, std.DoubleVector* x, std.DoubleVector* y) : base(CMnsMessage.Type.LED)
     {
         // The vectors are created before the try block, so they already exist if the copies below
-        // throw, and the Dispose reached through base.Dispose can release them.
+        // throw, and the Dispose in the finally block releases them.
         this.CreateVectors();
         bool flag = false;
         try
@@ -795,7 +795,7 @@ public partial class CMnsImageMeasMessage : CMnsMessage
         {
             if (!flag)
             {
-                base.Dispose(true);
+                this.Dispose(true);
             }
         }
     }
@@ -819,7 +819,7 @@ public partial class CMnsImageMeasMessage : CMnsMessage
         {
             if (!flag)
             {
-                base.Dispose(true);
+                this.Dispose(true);
             }
         }
     }
