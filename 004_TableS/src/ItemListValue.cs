@@ -45,9 +45,9 @@ namespace TableS
 		/// </summary>
 		public override string ToString()
 		{
-			// Throws NullReferenceException for a value with no list, such as one made by the
-			// internal constructor or default.
-			return prItemList.GetElement(prSelIndex);
+			// A value with no list, such as one made by the internal constructor or default,
+			// shows as an empty string.
+			return prItemList == null ? "" : prItemList.GetElement(prSelIndex);
 		}
 
 		/// <summary>

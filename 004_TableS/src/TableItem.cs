@@ -137,9 +137,8 @@ namespace TableS
 			}
 			set
 			{
-				// Unlike the other value setters this does not raise prUpdateFlag, so the new list
-				// value is not redrawn until something else marks the item.
 				prValList=value;
+				prUpdateFlag = true;
 			}
 		}
 
@@ -658,6 +657,7 @@ namespace TableS
 					Pen p = new Pen(Color.Black,3f);
 					Rectangle r = prRect;
 					g.DrawRectangle(p,r);
+					p.Dispose();
 				}
 
 				// This is cleared only at level 3, so levels 1 and 2 of an update pass still see
@@ -733,6 +733,8 @@ namespace TableS
 					g.DrawString(text,fN,prTextBrush,r,prAlignFormat); // right lower a bit
 				}
 			}
+			if(fN != TextFont)
+				fN.Dispose();
 		}
 
 		/// <summary> Clone one item of the item control. The parameter TC Stands allways for

@@ -220,6 +220,7 @@ namespace TableS
                 // Items hold untranslated coordinates, so the region is shifted like in OnPaint.
                 upDate.Translate(TranslateX, TranslateY);
                 this.Invalidate(upDate);      
+                upDate.Dispose();
            }
         }
 
