@@ -630,8 +630,7 @@ namespace TableS
 			// cells.
 			if(level == 1)
 			{
-				string s = ToString();
-				DrawItemText(g,s,Rect);
+				DrawItemText(g,ToString(),Rect);
 			}
 			else if(level == 2)
 			{
@@ -655,8 +654,7 @@ namespace TableS
 				if(SelectedFrame)
 				{	// make a thick black rectangle to indicate a focus on the cell
 					Pen p = new Pen(Color.Black,3f);
-					Rectangle r = prRect;
-					g.DrawRectangle(p,r);
+					g.DrawRectangle(p,prRect);
 					p.Dispose();
 				}
 

@@ -311,8 +311,7 @@ namespace TableS
                 // Shift extends the selection rather than moving it.
                 TC.MoveSelection(direction, e.Shift);       // forwards arrow-keys to method behind
 
-                EventArgs args = new EventArgs();
-                OnSelectionChanged(args);
+                OnSelectionChanged(new EventArgs());
 
             }
 
@@ -348,15 +347,13 @@ namespace TableS
             if (e.KeyChar == 13)
             {
                 TC.MoveSelection(Direction.Enter, false);
-                EventArgs args = new EventArgs();
-                OnSelectionChanged(args);
+                OnSelectionChanged(new EventArgs());
 
             }
             if (e.KeyChar == 9)
             {
                 TC.MoveSelection(Direction.Tab, false);
-                EventArgs args = new EventArgs();
-                OnSelectionChanged(args);
+                OnSelectionChanged(new EventArgs());
 
             }
 
@@ -399,8 +396,7 @@ namespace TableS
                     TC.MouseSelecting = true;
                     // Saves the right-hand space before a drag can change it.
                     AddSpaceRightBuffer = AddSpaceRight;
-                    EventArgs args = new EventArgs();
-                    OnSelectionChanged(args);
+                    OnSelectionChanged(new EventArgs());
                 }
             }
         }
@@ -475,8 +471,7 @@ namespace TableS
                         if (TC.Sel.Y == -1)
                             TC.Sel.LenY = 0;
 
-                        EventArgs args = new EventArgs();
-                        OnSelectionChanged(args);
+                        OnSelectionChanged(new EventArgs());
                     }
                 }
                 //MouseMove without Selecting
@@ -631,8 +626,7 @@ namespace TableS
                         // Splitters are stored in control coordinates, the ones MouseDown and
                         // MouseMove use, so the translation is added.
                         p.Offset((int)TranslateX, (int)TranslateY);
-                        SplitCol rect = new SplitCol(p, it.Rect.Height, it.NCol);
-                        this.SplitCols.Add(rect);
+                        this.SplitCols.Add(new SplitCol(p, it.Rect.Height, it.NCol));
                     }
         }
 
