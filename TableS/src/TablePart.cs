@@ -366,14 +366,14 @@ namespace TableS
             if (e.Button == MouseButtons.Left)
             {
                 // finds out if user has clicked on splitter
-                foreach (SplitCol rect in SplitCols)
+                foreach (SplitCol splitCol in SplitCols)
                 {
                     // The first splitter under the pointer starts a column resize, and no
                     // selection starts.
-                    if (rect.Rect.Contains(new Point(e.X, e.Y)))
+                    if (splitCol.Rect.Contains(new Point(e.X, e.Y)))
                     {
                         MoveSplitCol = true;
-                        MovingSplitCol = rect;
+                        MovingSplitCol = splitCol;
                         LastMouseX = e.X;
                         LastMouseY = e.Y;
                         break;
@@ -479,9 +479,9 @@ namespace TableS
                 {
                     // check whether mouse position is over any Splitter
                     bool isInSplit = false;
-                    foreach (SplitCol rect in SplitCols)
+                    foreach (SplitCol splitCol in SplitCols)
                     {
-                        if (rect.Rect.Contains(new Point(e.X, e.Y)))
+                        if (splitCol.Rect.Contains(new Point(e.X, e.Y)))
                         {
                             isInSplit = true;
                             break;
