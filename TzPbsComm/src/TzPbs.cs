@@ -93,7 +93,6 @@ namespace TzPbsComm
                 byte[] b = null;
                 byte[] buffer = null;
 
-                double bufferCount = Math.Ceiling((double)body.Length/ (double)TzPbsCommSettings.BufferSize);
                 string protocolHeader = "Content-length: " + body.Length.ToString() + "\r\nMessage: " + message.Name + "\r\nVersion: " + message.Version.ToString() + "\r\nType: " + (type == "xml" ? type : "json") + "\r\n";
                 buffer = new byte[TzPbsCommSettings.BufferSize];
                 Array.Copy(Encoding.ASCII.GetBytes(protocolHeader), buffer, Encoding.ASCII.GetBytes(protocolHeader).Length);
@@ -134,7 +133,6 @@ namespace TzPbsComm
 
         public static MemoryStream ReadBody(int contentLength, NetworkStream ns)
         {
-            double bufferCount = Math.Ceiling((double)contentLength / (double)TzPbsCommSettings.BufferSize);
             byte[] b;
             MemoryStream ms = new MemoryStream();
 
