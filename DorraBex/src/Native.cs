@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Text;
 
@@ -340,7 +341,9 @@ namespace std
     [StructLayout(LayoutKind.Sequential, Size = 12)] public struct di { }
     [StructLayout(LayoutKind.Sequential, Size = 12)] public struct dj { }
 
-    public unsafe partial struct DoubleVector
+    [StructLayout(LayoutKind.Sequential, Size = 12)]
+    [NativeCppClass]
+    public unsafe struct DoubleVector
     {
         private int m_first;
         private int m_last;
