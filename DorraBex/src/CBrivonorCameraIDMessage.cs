@@ -87,9 +87,9 @@ public class CBrivonorCameraIDMessage : CBrivonorMessage {
   
   // Destructor DORRABEX.
   [HandleProcessCorruptedStateExceptions]
-  protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0) {
+  protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing) {
     // Nothing unmanaged is held here, so Cleanup is empty and only the base needs releasing.
-    if (A_0) {
+    if (disposing) {
       try {
         Cleanup();
       }

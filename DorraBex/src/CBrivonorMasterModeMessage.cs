@@ -12,7 +12,6 @@ public class CBrivonorMasterModeMessage : CBrivonorMessage
     private int m_iMasterMode;
     private int m_iMasterModeValue;
 
-	#region CMNS1
 	public CBrivonorMasterModeMessage(int iMasterMode, int iMasterModeValue)
 	: base(CBrivonorMessage.Type.MasterMode)
 	{	
@@ -70,10 +69,6 @@ public class CBrivonorMasterModeMessage : CBrivonorMessage
 	{
 	}
 
-	#endregion // CMNS1
-
-	#region CMNS2
-
 	public int GetMasterMode()
 	{
 		return m_iMasterMode;
@@ -118,14 +113,10 @@ public class CBrivonorMasterModeMessage : CBrivonorMessage
 		m_iMasterModeValue = ScanInt();
 	}
 
-	#endregion // CMNS2
-
-	#region CMNS5
-
 	[HandleProcessCorruptedStateExceptions]
-	protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool A_0)
+	protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool disposing)
 	{
-	    if (A_0)
+	    if (disposing)
 		{
 			try
 			{
@@ -141,6 +132,4 @@ public class CBrivonorMasterModeMessage : CBrivonorMessage
 			base.Dispose(false);
 	    }
 	}
-
-	#endregion // CMNS5
 }

@@ -10,7 +10,6 @@ public class CBrivonorPenDiamMessage : CBrivonorMessage
 {
     private double m_dPenDiam;
 
-	#region CMNS1
 	/// <summary>
 	/// No job id is set here, so the base default is kept.
 	/// </summary>
@@ -49,10 +48,6 @@ public class CBrivonorPenDiamMessage : CBrivonorMessage
 	{
 	}
 
-	#endregion // CMNS1
-
-	#region CMNS2
-
 	public double GetPenDiam()
 	{
 		return m_dPenDiam;
@@ -80,14 +75,10 @@ public class CBrivonorPenDiamMessage : CBrivonorMessage
 		m_dPenDiam = ScanDouble();
 	}
 
-	#endregion // CMNS2
-
-	#region CMNS5
-
 	[HandleProcessCorruptedStateExceptions]
-	protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool A_0)
+	protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool disposing)
 	{
-	    if (A_0)
+	    if (disposing)
 		{
 			try
 			{
@@ -103,6 +94,4 @@ public class CBrivonorPenDiamMessage : CBrivonorMessage
 			base.Dispose(false);
 	    }
 	}
-
-	#endregion // CMNS5
 }

@@ -10,7 +10,6 @@ public class CBrivonorPenSelectMessage : CBrivonorMessage
 {
     private int m_bSelectButton;
 
-	#region CMNS1
 	/// <summary>
 	/// No job id is set here, so the base default is kept.
 	/// </summary>
@@ -46,10 +45,6 @@ public class CBrivonorPenSelectMessage : CBrivonorMessage
 	{
 	}
 
-	#endregion // CMNS1
-
-	#region CMNS2
-
 	[return: MarshalAs(UnmanagedType.U1)]
 	public bool IsSelectButtonPressed()
 	{
@@ -84,14 +79,10 @@ public class CBrivonorPenSelectMessage : CBrivonorMessage
 		m_bSelectButton = ScanInt();
 	}
 
-	#endregion // CMNS2
-
-	#region CMNS5
-
 	[HandleProcessCorruptedStateExceptions]
-	protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool A_0)
+	protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool disposing)
 	{
-	    if (A_0)
+	    if (disposing)
 		{
 			try
 			{
@@ -107,6 +98,4 @@ public class CBrivonorPenSelectMessage : CBrivonorMessage
 			base.Dispose(false);
 	    }
 	}
-
-	#endregion // CMNS5
 }

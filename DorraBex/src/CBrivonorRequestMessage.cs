@@ -11,7 +11,6 @@ public class CBrivonorRequestMessage : CBrivonorMessage
 {
     private CBrivonorMessage.JobId m_RequestJobId;
 
-	#region CMNS1
 	public CBrivonorRequestMessage(CBrivonorMessage.JobId jobId)
 	: base(CBrivonorMessage.Type.Request)
 	{	
@@ -46,10 +45,6 @@ public class CBrivonorRequestMessage : CBrivonorMessage
 	{
 	}
 
-	#endregion // CMNS1
-
-	#region CMNS2
-
 	[return: MarshalAs(UnmanagedType.U1)]
 	public static bool CanHandle(CBrivonorMessage.JobId jobId)
 	{
@@ -77,14 +72,10 @@ public class CBrivonorRequestMessage : CBrivonorMessage
 		m_RequestJobId = (CBrivonorMessage.JobId)ScanInt();
 	}
 
-	#endregion // CMNS2
-
-	#region CMNS5
-
 	[HandleProcessCorruptedStateExceptions]
-	protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool A_0)
+	protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool disposing)
 	{
-	    if (A_0)
+	    if (disposing)
 		{
 			try
 			{
@@ -100,6 +91,4 @@ public class CBrivonorRequestMessage : CBrivonorMessage
 			base.Dispose(false);
 	    }
 	}
-
-	#endregion // CMNS5
 }

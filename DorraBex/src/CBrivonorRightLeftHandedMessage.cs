@@ -10,7 +10,6 @@ public class CBrivonorRightLeftHandedMessage : CBrivonorMessage
 {
     private bool m_bIsRightHanded;
 
-	#region CMNS1
 	public CBrivonorRightLeftHandedMessage([MarshalAs(UnmanagedType.U1)]bool v)
 	: base(CBrivonorMessage.Type.RightLeftHanded)
 	{	
@@ -45,10 +44,6 @@ public class CBrivonorRightLeftHandedMessage : CBrivonorMessage
 	void Cleanup()
 	{
 	}
-
-	#endregion // CMNS1
-
-	#region CMNS2
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	public bool IsRightHandedMode()
@@ -87,14 +82,10 @@ public class CBrivonorRightLeftHandedMessage : CBrivonorMessage
 		m_bIsRightHanded = ScanBool();
 	}
 
-	#endregion // CMNS2
-
-	#region CMNS5
-
 	[HandleProcessCorruptedStateExceptions]
-	protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool A_0)
+	protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool disposing)
 	{
-	    if (A_0)
+	    if (disposing)
 		{
 			try
 			{
@@ -110,6 +101,4 @@ public class CBrivonorRightLeftHandedMessage : CBrivonorMessage
 			base.Dispose(false);
 	    }
 	}
-
-	#endregion // CMNS5
 }

@@ -36,7 +36,6 @@ public partial class CBrivonorScanDataMessage : CBrivonorMessage
 	private double m_dTy;
 	private double m_dTz;
 
-	#region CMNS1
 	unsafe
 	public CBrivonorScanDataMessage(int n, double* x, double* y, double* z)
 	: base(CBrivonorMessage.Type.ScanData)
@@ -100,10 +99,6 @@ public partial class CBrivonorScanDataMessage : CBrivonorMessage
 		Marshal.FreeHGlobal((IntPtr)m_PositionsTmp);
 	    }
 	}
-
-	#endregion // CMNS1
-
-	#region CMNS2
 
 	/// <summary>
 	/// x, y and z must each point to at least n values. n of zero or less leaves the vector empty.
@@ -420,14 +415,10 @@ public partial class CBrivonorScanDataMessage : CBrivonorMessage
 		m_dTz = (double)(0);
 	}
 
-	#endregion // CMNS2
-
-	#region CMNS5
-
 	[HandleProcessCorruptedStateExceptions]
-	protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool A_0)
+	protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool disposing)
 	{
-	    if (A_0)
+	    if (disposing)
 		{
 			try
 			{
@@ -443,6 +434,4 @@ public partial class CBrivonorScanDataMessage : CBrivonorMessage
 			base.Dispose(false);
 	    }
 	}
-
-	#endregion // CMNS5
 }

@@ -10,7 +10,6 @@ public class CBrivonorSignalLedMessage : CBrivonorMessage
 {
     private int m_iSignalLed;
 
-	#region CMNS1
 	public CBrivonorSignalLedMessage(int i)
 	: base(CBrivonorMessage.Type.SignalLedMessage)
 	{	
@@ -43,10 +42,6 @@ public class CBrivonorSignalLedMessage : CBrivonorMessage
 	void Cleanup()
 	{
 	}
-
-	#endregion // CMNS1
-
-	#region CMNS2
 
 	/// <summary>
 	/// Returns the lamp code itself, not a boolean, despite the Is prefix.
@@ -87,14 +82,10 @@ public class CBrivonorSignalLedMessage : CBrivonorMessage
 		m_iSignalLed = ScanInt();
 	}
 
-	#endregion // CMNS2
-
-	#region CMNS5
-
 	[HandleProcessCorruptedStateExceptions]
-	protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool A_0)
+	protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool disposing)
 	{
-	    if (A_0)
+	    if (disposing)
 		{
 			try
 			{
@@ -110,6 +101,4 @@ public class CBrivonorSignalLedMessage : CBrivonorMessage
 			base.Dispose(false);
 	    }
 	}
-
-	#endregion // CMNS5
 }
