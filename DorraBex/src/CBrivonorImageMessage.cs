@@ -23,49 +23,49 @@ public partial class CBrivonorImageMessage : CBrivonorMessage
     /// Each non-Tmp vector pointer aliases the matching Tmp pointer set in the constructor, so one
     /// allocation backs both.
     /// </summary>
-    private unsafe std.bq* m_iCamSerialNo;
+    private unsafe std.IntVector* m_iCamSerialNo;
 
-    private unsafe std.bq* m_iCamNo;
+    private unsafe std.IntVector* m_iCamNo;
 
-    private unsafe std.cn* m_iHeaderStart;
+    private unsafe std.vector<long>* m_iHeaderStart;
 
-    private unsafe std.cn* m_iImageStart;
+    private unsafe std.vector<long>* m_iImageStart;
 
-    private unsafe std.cn* m_iDataStart;
+    private unsafe std.vector<long>* m_iDataStart;
 
-    private unsafe std.cn* m_iImageSize;
+    private unsafe std.vector<long>* m_iImageSize;
 
-    private unsafe std.bq* m_iBackOrFore;
+    private unsafe std.IntVector* m_iBackOrFore;
 
-    private unsafe std.bq* m_iWidth;
+    private unsafe std.IntVector* m_iWidth;
 
-    private unsafe std.bq* m_iHeight;
+    private unsafe std.IntVector* m_iHeight;
 
-    private unsafe std.bq* m_iFormatFactor;
+    private unsafe std.IntVector* m_iFormatFactor;
 
     /// <summary>
     /// Only the Tmp pointers are destroyed in ReleaseResources; freeing through the aliases as well
     /// would free each allocation twice.
     /// </summary>
-    private unsafe std.bq* m_iCamSerialNoTmp;
+    private unsafe std.IntVector* m_iCamSerialNoTmp;
 
-    private unsafe std.bq* m_iCamNoTmp;
+    private unsafe std.IntVector* m_iCamNoTmp;
 
-    private unsafe std.cn* m_iHeaderStartTmp;
+    private unsafe std.vector<long>* m_iHeaderStartTmp;
 
-    private unsafe std.cn* m_iImageStartTmp;
+    private unsafe std.vector<long>* m_iImageStartTmp;
 
-    private unsafe std.cn* m_iDataStartTmp;
+    private unsafe std.vector<long>* m_iDataStartTmp;
 
-    private unsafe std.cn* m_iImageSizeTmp;
+    private unsafe std.vector<long>* m_iImageSizeTmp;
 
-    private unsafe std.bq* m_iBackOrForeTmp;
+    private unsafe std.IntVector* m_iBackOrForeTmp;
 
-    private unsafe std.bq* m_iWidthTmp;
+    private unsafe std.IntVector* m_iWidthTmp;
 
-    private unsafe std.bq* m_iHeightTmp;
+    private unsafe std.IntVector* m_iHeightTmp;
 
-    private unsafe std.bq* m_iFormatFactorTmp;
+    private unsafe std.IntVector* m_iFormatFactorTmp;
 
     public unsafe CBrivonorImageMessage()
         : base(CBrivonorMessage.Type.Image)
@@ -112,16 +112,16 @@ public partial class CBrivonorImageMessage : CBrivonorMessage
     /// <summary>
     /// Allocates 12 bytes and zeroes them; DestroyIntVector releases it with the same size.
     /// </summary>
-    private static unsafe std.bq* CreateIntVector()
+    private static unsafe std.IntVector* CreateIntVector()
     {
-        std.bq* vector = (std.bq*)Native.New(12);
+        std.IntVector* vector = (std.IntVector*)Native.New(12);
         ZeroVector(vector);
         return vector;
     }
 
-    private static unsafe std.cn* CreateOffsetVector()
+    private static unsafe std.vector<long>* CreateOffsetVector()
     {
-        std.cn* vector = (std.cn*)Native.New(12);
+        std.vector<long>* vector = (std.vector<long>*)Native.New(12);
         ZeroVector(vector);
         return vector;
     }
@@ -150,7 +150,7 @@ public partial class CBrivonorImageMessage : CBrivonorMessage
         words[1] = words[0];
     }
 
-    private static unsafe void DestroyIntVector(std.bq* vector)
+    private static unsafe void DestroyIntVector(std.IntVector* vector)
     {
         if (vector != null)
         {
@@ -159,7 +159,7 @@ public partial class CBrivonorImageMessage : CBrivonorMessage
         }
     }
 
-    private static unsafe void DestroyOffsetVector(std.cn* vector)
+    private static unsafe void DestroyOffsetVector(std.vector<long>* vector)
     {
         if (vector != null)
         {

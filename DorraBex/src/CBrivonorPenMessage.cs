@@ -23,7 +23,6 @@ public partial class CBrivonorPenMessage : CBrivonorMessage
 	private double	m_dSigma;
 	private int	m_iTag;
 
-	#region CMNS1
 	unsafe
 	public CBrivonorPenMessage(CBrivonorMessage.JobId jobId)
 	: base(CBrivonorMessage.Type.Pen)
@@ -97,11 +96,6 @@ public partial class CBrivonorPenMessage : CBrivonorMessage
 	    }
 	}
 
-	#endregion // CMNS1
-
-
-	#region CMNS2
-
 	unsafe
 	public int GetSize()
 	{
@@ -118,9 +112,9 @@ public partial class CBrivonorPenMessage : CBrivonorMessage
 	{
 		CBrivonorOrientation* pOrientation = m_Orientations->begin() + index;
 		return Math.Sqrt(
-			( pOrientation->getX(Ma.CoordinateUnit.MILLIMETERS) * pOrientation->getX(Ma.CoordinateUnit.MILLIMETERS) +
-		      pOrientation->getY(Ma.CoordinateUnit.MILLIMETERS) * pOrientation->getY(Ma.CoordinateUnit.MILLIMETERS) ) +
-    	      ( pOrientation->getZ(Ma.CoordinateUnit.MILLIMETERS) * pOrientation->getZ(Ma.CoordinateUnit.MILLIMETERS) ) );
+			( pOrientation->getX(MathUtility.CoordinateUnit.MILLIMETERS) * pOrientation->getX(MathUtility.CoordinateUnit.MILLIMETERS) +
+		      pOrientation->getY(MathUtility.CoordinateUnit.MILLIMETERS) * pOrientation->getY(MathUtility.CoordinateUnit.MILLIMETERS) ) +
+    	      ( pOrientation->getZ(MathUtility.CoordinateUnit.MILLIMETERS) * pOrientation->getZ(MathUtility.CoordinateUnit.MILLIMETERS) ) );
 	}
 
 	/// <summary>
@@ -129,11 +123,11 @@ public partial class CBrivonorPenMessage : CBrivonorMessage
 	unsafe
 	public double GetTipX()
 	{
-		return m_Orientations->begin()->getX(Ma.CoordinateUnit.MILLIMETERS);
+		return m_Orientations->begin()->getX(MathUtility.CoordinateUnit.MILLIMETERS);
 	}
 
 	unsafe
-	public double GetTipX(Ma.CoordinateUnit unit, int index)
+	public double GetTipX(MathUtility.CoordinateUnit unit, int index)
 	{
 		return (m_Orientations->begin() + index)->getX(unit);
 	}
@@ -141,11 +135,11 @@ public partial class CBrivonorPenMessage : CBrivonorMessage
 	unsafe
 	public double GetTipY()
 	{
-		return m_Orientations->begin()->getY(Ma.CoordinateUnit.MILLIMETERS);
+		return m_Orientations->begin()->getY(MathUtility.CoordinateUnit.MILLIMETERS);
 	}
 
 	unsafe
-	public double GetTipY(Ma.CoordinateUnit unit, int index)
+	public double GetTipY(MathUtility.CoordinateUnit unit, int index)
 	{
 		return (m_Orientations->begin() + index)->getY(unit);
 	}
@@ -153,11 +147,11 @@ public partial class CBrivonorPenMessage : CBrivonorMessage
 	unsafe
 	public double GetTipZ()
 	{
-		return m_Orientations->begin()->getZ(Ma.CoordinateUnit.MILLIMETERS);
+		return m_Orientations->begin()->getZ(MathUtility.CoordinateUnit.MILLIMETERS);
 	}
 
 	unsafe
-	public double GetTipZ(Ma.CoordinateUnit unit, int index)
+	public double GetTipZ(MathUtility.CoordinateUnit unit, int index)
 	{
 		return (m_Orientations->begin() + index)->getZ(unit);
 	}
@@ -316,14 +310,10 @@ public partial class CBrivonorPenMessage : CBrivonorMessage
 		return false;
 	}
 
-	#endregion // CMNS2
-
-	#region CMNS5
-
 	[HandleProcessCorruptedStateExceptions]
-	protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool A_0)
+	protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool disposing)
 	{
-	    if (A_0)
+	    if (disposing)
 		{
 			try
 			{
@@ -340,5 +330,4 @@ public partial class CBrivonorPenMessage : CBrivonorMessage
 			base.Dispose(false);
 	    }
 	}
-	#endregion // CMNS5
 }

@@ -1,7 +1,7 @@
 public partial class CBrivonorSelectActiveUnitsMessage : CBrivonorMessage {
-    private unsafe std.bq* m_iUnitIds;
-    private unsafe std.bq* m_iProbeIds;
-    private unsafe std.bq* m_iRefUnitId;
+    private unsafe std.IntVector* m_iUnitIds;
+    private unsafe std.IntVector* m_iProbeIds;
+    private unsafe std.IntVector* m_iRefUnitId;
     /// <summary>
     /// This form uses MGR_ACTIVE_UNITS_EX and starts with one entry. The parameterless form uses
     /// MGR_ACTIVE_UNITS and starts empty.
@@ -29,9 +29,9 @@ public partial class CBrivonorSelectActiveUnitsMessage : CBrivonorMessage {
         fields[1] = fields[0];
     }
     private unsafe void CreateLists() {
-        m_iUnitIds = (std.bq*)NewEmptyVector();
-        m_iProbeIds = (std.bq*)NewEmptyVector();
-        m_iRefUnitId = (std.bq*)NewEmptyVector();
+        m_iUnitIds = (std.IntVector*)NewEmptyVector();
+        m_iProbeIds = (std.IntVector*)NewEmptyVector();
+        m_iRefUnitId = (std.IntVector*)NewEmptyVector();
     }
     /// <summary>
     /// These lists have no Tmp twin and are freed through the main fields.
@@ -79,7 +79,7 @@ public partial class CBrivonorSelectActiveUnitsMessage : CBrivonorMessage {
     /// Copying onto itself is skipped, and nothing is stored afterwards.
     /// </summary>
     public unsafe void Set(CBrivonorSelectActiveUnitsMessage rhs) {
-        if ((object)this != (object)rhs) {
+        if (this != rhs) {
             Native.AssignIntVector(m_iUnitIds, rhs.m_iUnitIds);
             Native.AssignIntVector(m_iProbeIds, rhs.m_iProbeIds);
             Native.AssignIntVector(m_iRefUnitId, rhs.m_iRefUnitId);
@@ -89,13 +89,13 @@ public partial class CBrivonorSelectActiveUnitsMessage : CBrivonorMessage {
     /// The returned list stays owned by this message and is freed on Dispose, so it must not be
     /// used after that.
     /// </summary>
-    public unsafe std.bq* GetUnitIds() {
+    public unsafe std.IntVector* GetUnitIds() {
         return m_iUnitIds;
     }
-    public unsafe std.bq* GetProbeIds() {
+    public unsafe std.IntVector* GetProbeIds() {
         return m_iProbeIds;
     }
-    public unsafe std.bq* GetRefUnitIds() {
+    public unsafe std.IntVector* GetRefUnitIds() {
         return m_iRefUnitId;
     }
     public static bool CanHandle(CBrivonorMessage.JobId jobId) {

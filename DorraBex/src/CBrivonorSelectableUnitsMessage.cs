@@ -3,16 +3,16 @@ public partial class CBrivonorSelectableUnitsMessage : CBrivonorMessage {
     /// Each list is a 12-byte native block of three 32-bit words. Its Tmp twin holds the same block
     /// and is the one DeleteLists frees, so the two must stay on the same block.
     /// </summary>
-    private unsafe std.di* m_iPenProbeList;
-    private unsafe std.di* m_iPenProbeListTmp;
-    private unsafe std.bq* m_iWiFiList;
-    private unsafe std.bq* m_iWiFiListTmp;
-    private unsafe std.dj* m_sProductTypeList;
-    private unsafe std.dj* m_sProductTypeListTmp;
-    private unsafe std.bq* m_iFlexiblePenList;
-    private unsafe std.bq* m_iFlexiblePenListTmp;
-    private unsafe std.bq* m_iUnitTypeList;
-    private unsafe std.bq* m_iUnitTypeListTmp;
+    private unsafe std.vector<std.IntVector>* m_iPenProbeList;
+    private unsafe std.vector<std.IntVector>* m_iPenProbeListTmp;
+    private unsafe std.IntVector* m_iWiFiList;
+    private unsafe std.IntVector* m_iWiFiListTmp;
+    private unsafe std.vector<std.basic_string>* m_sProductTypeList;
+    private unsafe std.vector<std.basic_string>* m_sProductTypeListTmp;
+    private unsafe std.IntVector* m_iFlexiblePenList;
+    private unsafe std.IntVector* m_iFlexiblePenListTmp;
+    private unsafe std.IntVector* m_iUnitTypeList;
+    private unsafe std.IntVector* m_iUnitTypeListTmp;
     public unsafe CBrivonorSelectableUnitsMessage(CBrivonorMessage.JobId jobId) : base(CBrivonorMessage.Type.SelectableUnits) {
         CreateLists();
         setJobId(jobId);
@@ -59,11 +59,11 @@ public partial class CBrivonorSelectableUnitsMessage : CBrivonorMessage {
         return (sbyte*)str;
     }
     private unsafe void CreateLists() {
-        m_iPenProbeList = m_iPenProbeListTmp = (std.di*)NewEmptyVector();
-        m_iWiFiList = m_iWiFiListTmp = (std.bq*)NewEmptyVector();
-        m_sProductTypeList = m_sProductTypeListTmp = (std.dj*)NewEmptyVector();
-        m_iFlexiblePenList = m_iFlexiblePenListTmp = (std.bq*)NewEmptyVector();
-        m_iUnitTypeList = m_iUnitTypeListTmp = (std.bq*)NewEmptyVector();
+        m_iPenProbeList = m_iPenProbeListTmp = (std.vector<std.IntVector>*)NewEmptyVector();
+        m_iWiFiList = m_iWiFiListTmp = (std.IntVector*)NewEmptyVector();
+        m_sProductTypeList = m_sProductTypeListTmp = (std.vector<std.basic_string>*)NewEmptyVector();
+        m_iFlexiblePenList = m_iFlexiblePenListTmp = (std.IntVector*)NewEmptyVector();
+        m_iUnitTypeList = m_iUnitTypeListTmp = (std.IntVector*)NewEmptyVector();
     }
     private unsafe void DeleteLists() {
         if (m_iPenProbeListTmp != null) {
@@ -111,7 +111,7 @@ public partial class CBrivonorSelectableUnitsMessage : CBrivonorMessage {
     public unsafe void Begin(CBrivonorMessage.JobId jobId) {
         setJobId(jobId);
         // Each pen-probe entry is itself a 12-byte list, and it is emptied in place before the
-        // outer list goes to yz. The message is stored even when the list was already empty.
+        // outer list is cleared. The message is stored even when the list was already empty.
         if (VectorCount(m_iPenProbeList, 12) != 0) {
             for (int n = 0; n < VectorCount(m_iPenProbeList, 12); n++) {
                 byte* first = (byte*)((int*)m_iPenProbeList)[0];

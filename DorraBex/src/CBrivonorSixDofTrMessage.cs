@@ -1,9 +1,9 @@
 public partial class CBrivonorSixDofTrMessage : CBrivonorMessage {
     private int m_Mode;
-    private unsafe std.bq* m_CameraIds;
-    private unsafe std.bq* m_CameraIdsTmp;
-    private unsafe std.bq* m_iExposureTimes;
-    private unsafe std.bq* m_iExposureTimesTmp;
+    private unsafe std.IntVector* m_CameraIds;
+    private unsafe std.IntVector* m_CameraIdsTmp;
+    private unsafe std.IntVector* m_iExposureTimes;
+    private unsafe std.IntVector* m_iExposureTimesTmp;
     /// <summary>
     /// R1 to R9 are a 3x3 matrix read row by row, and Tx, Ty and Tz are the translation.
     /// </summary>
@@ -22,8 +22,8 @@ public partial class CBrivonorSixDofTrMessage : CBrivonorMessage {
     private double m_dRx;
     private double m_dRy;
     private double m_dRz;
-    private unsafe std.dh* m_Orientations;
-    private unsafe std.dh* m_OrientationsTmp;
+    private unsafe std.OrientationVector* m_Orientations;
+    private unsafe std.OrientationVector* m_OrientationsTmp;
     /// <summary>
     /// The fields are set before storeMessage, so the stored message carries the transform. The job
     /// id is OPCM_LED_SIXDOFTR and the mode is 0.
@@ -78,9 +78,9 @@ public partial class CBrivonorSixDofTrMessage : CBrivonorMessage {
         fields[1] = fields[0];
     }
     private unsafe void CreateLists() {
-        m_CameraIds = m_CameraIdsTmp = (std.bq*)NewEmptyVector();
-        m_iExposureTimes = m_iExposureTimesTmp = (std.bq*)NewEmptyVector();
-        m_Orientations = m_OrientationsTmp = (std.dh*)NewEmptyVector();
+        m_CameraIds = m_CameraIdsTmp = (std.IntVector*)NewEmptyVector();
+        m_iExposureTimes = m_iExposureTimesTmp = (std.IntVector*)NewEmptyVector();
+        m_Orientations = m_OrientationsTmp = (std.OrientationVector*)NewEmptyVector();
     }
     /// <summary>
     /// Orientations are 232 bytes apart, and there is no bounds check here. Callers check the index
@@ -182,25 +182,25 @@ public partial class CBrivonorSixDofTrMessage : CBrivonorMessage {
         // The result is 0 both for a real zero and for another job id or an index outside 0 to
         // GetSize() - 1. Values are requested in millimetres.
         if (GetJobId() == CBrivonorMessage.JobId.OPCM_UNIT_SIXDOFTR && iIndex >= 0 && iIndex < GetSize()) {
-            return OrientationAt(iIndex)->getX(Ma.CoordinateUnit.MILLIMETERS);
+            return OrientationAt(iIndex)->getX(MathUtility.CoordinateUnit.MILLIMETERS);
         }
         return 0d;
     }
     public unsafe double GetTipVecY(int iIndex) {
         if (GetJobId() == CBrivonorMessage.JobId.OPCM_UNIT_SIXDOFTR && iIndex >= 0 && iIndex < GetSize()) {
-            return OrientationAt(iIndex)->getY(Ma.CoordinateUnit.MILLIMETERS);
+            return OrientationAt(iIndex)->getY(MathUtility.CoordinateUnit.MILLIMETERS);
         }
         return 0d;
     }
     public unsafe double GetTipVecZ(int iIndex) {
         if (GetJobId() == CBrivonorMessage.JobId.OPCM_UNIT_SIXDOFTR && iIndex >= 0 && iIndex < GetSize()) {
-            return OrientationAt(iIndex)->getZ(Ma.CoordinateUnit.MILLIMETERS);
+            return OrientationAt(iIndex)->getZ(MathUtility.CoordinateUnit.MILLIMETERS);
         }
         return 0d;
     }
     public unsafe double GetTipDiam(int iIndex) {
         if (GetJobId() == CBrivonorMessage.JobId.OPCM_UNIT_SIXDOFTR && iIndex >= 0 && iIndex < GetSize()) {
-            return OrientationAt(iIndex)->getDiameter(Ma.CoordinateUnit.MILLIMETERS);
+            return OrientationAt(iIndex)->getDiameter(MathUtility.CoordinateUnit.MILLIMETERS);
         }
         return 0d;
     }

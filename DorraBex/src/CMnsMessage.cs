@@ -1,6 +1,5 @@
 global using CBrivonorMessage = DorraBex.CBrivonorMessage;
 global using NativeString = std.basic_string;
-global using Ma = MathUtility;
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -333,13 +333,8 @@ namespace std
     {
     }
 
-    /* Names the messages give particular vectors; all are the 12-byte header above. */
+    /* The messages' name for a vector of int: the 12-byte header above. */
     [StructLayout(LayoutKind.Sequential, Size = 12)] public struct IntVector { }
-    [StructLayout(LayoutKind.Sequential, Size = 12)] public struct bq { }
-    [StructLayout(LayoutKind.Sequential, Size = 12)] public struct cn { }
-    [StructLayout(LayoutKind.Sequential, Size = 12)] public struct dh { }
-    [StructLayout(LayoutKind.Sequential, Size = 12)] public struct di { }
-    [StructLayout(LayoutKind.Sequential, Size = 12)] public struct dj { }
 
     [StructLayout(LayoutKind.Sequential, Size = 12)]
     [NativeCppClass]
