@@ -509,10 +509,8 @@ public partial class CBrivonorBITMessage : CBrivonorMessage {
   protected void Init() {
     unsafe {
       // Sizes match the slot counts: 22 ints of 4 bytes and 7 doubles of 8 bytes.
-      void *p1 = Native.New(4 * 22);
-      m_rgiStat = (int*)p1;
-      void *p2 = Native.New(8 * 7);
-      m_rgdVal = (double*)p2;
+      m_rgiStat = (int*)Native.New(4 * 22);
+      m_rgdVal = (double*)Native.New(8 * 7);
       m_iStat = 0;
       // Unit address 0 makes IsUnitLegal false if the message is later marked filled without this
       // slot being set.
@@ -567,10 +565,10 @@ public partial class CBrivonorBITMessage : CBrivonorMessage {
 
   // Destructor DORRABEX.
   [HandleProcessCorruptedStateExceptions]
-  protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0) {
+  protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing) {
     // Cleanup runs only on an explicit dispose; the finally still passes control to the base when
     // freeing throws.
-    if (A_0) {
+    if (disposing) {
       try {
         Cleanup();
       }

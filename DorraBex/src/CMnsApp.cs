@@ -35,7 +35,7 @@ public partial class CMnsApp : IDisposable
 
     public void DestroyMnsClientApp()
     {
-        if (this != null) ((IDisposable)this).Dispose();
+        Dispose();
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -129,8 +129,8 @@ public partial class CMnsApp : IDisposable
     /// </summary>
     public unsafe CMnsSocket* GetSocket()
     {
-        CMnsSocket* option = this.m_pServerSocket;
-        if (option != null) return option;
+        CMnsSocket* socket = this.m_pServerSocket;
+        if (socket != null) return socket;
 
         return this.m_pClientSocket;
     }
@@ -145,9 +145,9 @@ public partial class CMnsApp : IDisposable
             // When the int at offset 20 is 16 or more, the name is reached through the pointer
             // stored at offset 0. Otherwise the characters sit inline from offset 0. Reading that
             // pointer as an int only holds for 32-bit processes.
-            if (16u <= (((uint)(((*((int*)(((byte*)servername) + 20))))))))
+            if (16u <= (uint)*(int*)((byte*)servername + 20))
             {
-                hsName = ((sbyte*)(((*((int*)(((byte*)servername) + 0))))));
+                hsName = (sbyte*)*(int*)servername;
             }
             return hsName;
         }
@@ -173,26 +173,26 @@ public partial class CMnsApp : IDisposable
 
     public unsafe void SendClient(CMnsMessage.JobId iJob, sbyte* pc, uint iLen)
     {
-        CMnsSocket* option = this.m_pServerSocket;
-        if (option != null) _SendClient(option, iJob, pc, iLen, 0);
+        CMnsSocket* socket = this.m_pServerSocket;
+        if (socket != null) _SendClient(socket, iJob, pc, iLen, 0);
     }
 
     public unsafe void SendClient(CMnsMessage.JobId iJob, sbyte* pc, uint iLen, uint socketId)
     {
-        CMnsSocket* option = this.m_pServerSocket;
-        if (option != null) _SendClient(option, iJob, pc, iLen, socketId);
+        CMnsSocket* socket = this.m_pServerSocket;
+        if (socket != null) _SendClient(socket, iJob, pc, iLen, socketId);
     }
 
     public unsafe void SendClient(CMnsMessage message)
     {
         sbyte* yPointer;
         NativeString* messageString = message.GetMessageString();
-        yPointer = (sbyte*)(messageString);
+        yPointer = (sbyte*)messageString;
         // This uses the same layout rule as GetSocketName. A capacity value of 0x10 or more means
         // the text lives behind the pointer at offset 0, not inline.
-        if (0x10 <= (((uint)(((*((int*)(((byte*)messageString) + 20))))))))
+        if (0x10 <= (uint)*(int*)((byte*)messageString + 20))
         {
-            yPointer = ((sbyte*)(((*((int*)(((byte*)messageString) + 0))))));
+            yPointer = (sbyte*)*(int*)messageString;
         }
         sbyte* cPointer = yPointer;
         // This scans to the terminating zero to get the byte length, which excludes the
@@ -205,23 +205,23 @@ public partial class CMnsApp : IDisposable
             }
             while (*yPointer != 0);
         }
-        int msgLen = (int)(((long)(yPointer)) - ((long)(cPointer)));
+        int msgLen = (int)(yPointer - cPointer);
         uint socketId = message.GetSocketId();
-        CMnsMessage.JobId isJobId = message.GetJobId();
-        CMnsSocket* option = this.m_pServerSocket;
+        CMnsMessage.JobId jobId = message.GetJobId();
+        CMnsSocket* socket = this.m_pServerSocket;
         // Only the server side can send to clients. With no server socket the message is silently
         // dropped.
-        if (option != null) _SendClient(option, isJobId, cPointer, (uint)(msgLen), socketId);
+        if (socket != null) _SendClient(socket, jobId, cPointer, (uint)msgLen, socketId);
     }
 
     public unsafe void SendToAllClients(CMnsMessage message)
     {
         sbyte* yPointer;
         NativeString* messageString = message.GetMessageString();
-        yPointer = (sbyte*)(messageString);
-        if (0x10 <= (((uint)(((*((int*)(((byte*)messageString) + 20))))))))
+        yPointer = (sbyte*)messageString;
+        if (0x10 <= (uint)*(int*)((byte*)messageString + 20))
         {
-            yPointer = ((sbyte*)(((*((int*)(((byte*)messageString) + 0))))));
+            yPointer = (sbyte*)*(int*)messageString;
         }
         sbyte* cPointer = yPointer;
         if (*yPointer != 0)
@@ -232,12 +232,12 @@ public partial class CMnsApp : IDisposable
             }
             while (*yPointer != 0);
         }
-        int msgLen = (int)(((long)(yPointer)) - ((long)(cPointer)));
-        CMnsMessage.JobId isJobId = message.GetJobId();
-        CMnsSocket* option = this.m_pServerSocket;
+        int msgLen = (int)(yPointer - cPointer);
+        CMnsMessage.JobId jobId = message.GetJobId();
+        CMnsSocket* socket = this.m_pServerSocket;
         // The socket id passed here is 0, the same value the socket-less SendClient overload uses,
         // so both reach the same target set.
-        if (option != null) _SendClient(option, isJobId, cPointer, (uint)(msgLen), 0);
+        if (socket != null) _SendClient(socket, jobId, cPointer, (uint)msgLen, 0);
     }
 
     public unsafe void SendServer(CMnsMessage.JobId iJob, sbyte* pc)
@@ -257,28 +257,28 @@ public partial class CMnsApp : IDisposable
 
     public unsafe void SendMaster(CMnsMessage.JobId iJob, sbyte* pc)
     {
-        sbyte* key;
-        CMnsSocket* option = this.m_pClientSocket;
-        if (option != null)
+        sbyte* end;
+        CMnsSocket* socket = this.m_pClientSocket;
+        if (socket != null)
         {
             // A null text is sent as a zero-length payload rather than being scanned.
             if (pc == null)
             {
-                _SendMaster(option, iJob, null, 0);
+                _SendMaster(socket, iJob, null, 0);
             }
             else
             {
-                key = pc;
+                end = pc;
                 if (*pc != 0)
                 {
                     do
                     {
-                        key++;
+                        end++;
                     }
-                    while (*key != 0);
+                    while (*end != 0);
                 }
-                int msgLen = (int)(((long)(key)) - ((long)(pc)));
-                _SendMaster(option, iJob, pc, (uint)(msgLen));
+                int msgLen = (int)(end - pc);
+                _SendMaster(socket, iJob, pc, (uint)msgLen);
             }
         }
     }
@@ -286,15 +286,15 @@ public partial class CMnsApp : IDisposable
     public unsafe void SendMaster(CMnsMessage message)
     {
         NativeString* messageString = message.GetMessageString();
-        sbyte* ch = (sbyte*)(messageString);
+        sbyte* ch = (sbyte*)messageString;
         // Only the start of the text is resolved here. The length is recomputed by the pointer
         // overload, so text after an embedded zero byte is not sent.
-        if (0x10 <= (((uint)(((*((int*)(((byte*)messageString) + 20))))))))
+        if (0x10 <= (uint)*(int*)((byte*)messageString + 20))
         {
-            ch = ((sbyte*)(((*((int*)(((byte*)messageString) + 0))))));
+            ch = (sbyte*)*(int*)messageString;
         }
-        CMnsMessage.JobId messageStringData = message.GetJobId();
-        this.SendMaster(messageStringData, ch);
+        CMnsMessage.JobId jobId = message.GetJobId();
+        this.SendMaster(jobId, ch);
     }
 
     /// <summary>
@@ -302,8 +302,8 @@ public partial class CMnsApp : IDisposable
     /// </summary>
     public unsafe void SetFormatBF([MarshalAs(UnmanagedType.U1)] bool bFormatBF)
     {
-        CMnsSocket* option = this.m_pClientSocket;
-        if (option != null) (*(bool*)(((byte*)option) + 0x94)) = bFormatBF;
+        CMnsSocket* socket = this.m_pClientSocket;
+        if (socket != null) *(bool*)((byte*)socket + 0x94) = bFormatBF;
     }
 
     public unsafe void SetFormatRaw([MarshalAs(UnmanagedType.U1)] bool b)
@@ -332,9 +332,7 @@ public partial class CMnsApp : IDisposable
 
     public unsafe void CloseClient(uint ClientSocketId)
     {
-        CMnsSocket* mPServerSocket;
-        mPServerSocket = this.m_pServerSocket;
-        _CloseClient(mPServerSocket, ClientSocketId);
+        _CloseClient(this.m_pServerSocket, ClientSocketId);
     }
 
     /// <summary>
@@ -368,7 +366,7 @@ public partial class CMnsApp : IDisposable
             // The message is disposed as soon as ProcessMessage returns, so overrides must not
             // keep a reference to it.
             this.ProcessMessage(pMnsMessage);
-            ((IDisposable)pMnsMessage).Dispose();
+            pMnsMessage.Dispose();
         }
     }
 

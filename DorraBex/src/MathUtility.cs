@@ -78,7 +78,7 @@ public class MathUtility
     /// </summary>
     public static double ConvertTo(double v, OrientationUnit unit)
     {
-        if (unit != 0)
+        if (unit != OrientationUnit.RADIANS)
         {
             if (unit == OrientationUnit.MILLIRADIANS)
             {

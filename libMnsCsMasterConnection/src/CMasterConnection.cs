@@ -46,15 +46,14 @@ namespace libMnsCsMasterConnection
             SendMaster(jobId, i);
         }
 
-        public
-            unsafe void SendToMaster(CMnsMessage.JobId jobId, string sMessage)
+        public unsafe void SendToMaster(CMnsMessage.JobId jobId, string sMessage)
         {
             // ASCIIEncoding turns each non-ASCII character into '?'. The text gets the terminating
             // zero SendMaster scans for; a null sMessage is sent as an empty text.
-            var utf8 = new ASCIIEncoding();
+            var ascii = new ASCIIEncoding();
             // The byte array stays pinned only while SendMaster runs, so the pointer must not be
             // kept after the call returns.
-            fixed (byte* b = utf8.GetBytes(sMessage + "\0"))
+            fixed (byte* b = ascii.GetBytes(sMessage + "\0"))
             {
                 SendMaster(jobId, (sbyte*) b);
             }
