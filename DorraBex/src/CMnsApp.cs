@@ -308,25 +308,25 @@ public partial class CMnsApp : IDisposable
 
     public unsafe void SetFormatRaw([MarshalAs(UnmanagedType.U1)] bool b)
     {
-        CMnsSocket* option;
+        CMnsSocket* socket;
         CMnsSocket* pSocket;
 
         // Raw mode writes two flags at offsets 0x95 and 0x64, and both must match. It is applied
         // to whichever of the client and server sockets exist.
-        option = this.m_pClientSocket;
-        if (option != null)
+        socket = this.m_pClientSocket;
+        if (socket != null)
         {
-            pSocket = option;
-            (*(bool*)(((byte*)pSocket) + 0x95)) = b;
-            (*(bool*)(((byte*)pSocket) + 0x64)) = b;
+            pSocket = socket;
+            *(bool*)((byte*)pSocket + 0x95) = b;
+            *(bool*)((byte*)pSocket + 0x64) = b;
         }
 
         pSocket = this.m_pServerSocket;
         if (pSocket != null)
         {
-            option = pSocket;
-            (*(bool*)(((byte*)option) + 0x95)) = b;
-            (*(bool*)(((byte*)option) + 0x64)) = b;
+            socket = pSocket;
+            *(bool*)((byte*)socket + 0x95) = b;
+            *(bool*)((byte*)socket + 0x64) = b;
         }
     }
 
