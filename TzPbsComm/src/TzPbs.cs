@@ -41,8 +41,8 @@ namespace TzPbsComm
         {
             stream.Position = 0;
             XmlSerializer serializer = new XmlSerializer(typeof(T));
-            XmlReaderSettings setEncod = new System.Xml.XmlReaderSettings();
-            XmlReader reader = System.Xml.XmlReader.Create(stream, setEncod);
+            XmlReaderSettings settings = new System.Xml.XmlReaderSettings();
+            XmlReader reader = System.Xml.XmlReader.Create(stream, settings);
 
             return (T)serializer.Deserialize(reader);
         }
